@@ -1,0 +1,56 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Jaldeto.Tests
+{
+    public class InstutilTests
+    {
+        // Instutil.exe as a user starts it (Mono, Xvfb); every message box it shows is answered with Enter.
+        private static int RunInstutil(string args)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + TestEnv.Bin("Instutil.exe") + "\" " + args) { UseShellExecute = false };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = Process.Start(psi))
+            {
+                while (!p.WaitForExit(500))
+                    TestEnv.Xdotool("search --name \"^(Error|Help|Warning|Information)$\" windowfocus --sync key Return");
+                return p.ExitCode;
+            }
+        }
+
+        private static string MakeInstallDir()
+        {
+            string dir = TestEnv.NewTempDir();
+            Directory.CreateDirectory(Path.Combine(dir, "JobServer"));
+            foreach (string f in new[] { "Quartz.Server.exe", "JobsTemplate.xml" })
+                File.Copy(TestEnv.Bin(Path.Combine("JobServer", f)), Path.Combine(dir, "JobServer", f));
+            return dir;
+        }
+
+        [Fact]
+        public void InstallJobServerWritesJobsFileWithInstallDir()
+        {
+            string dir = MakeInstallDir();
+            Assert.Equal(0, RunInstutil("/CMD:InstallJobServer /InstallDir:" + dir + " /AutoCommit:Yes"));
+            string jobs = File.ReadAllText(Path.Combine(dir, "JobServer", "Jobs.xml"));
+            Assert.Contains(dir + "\\JaldetoUtil.exe", jobs);
+            Assert.DoesNotContain("${InstallDir}", jobs);
+        }
+
+        [Fact]
+        public void FailingJobServerGivesErrorInstallJobServer()
+        {
+            // The host refuses an empty service name: its exit code is not 0, so no Jobs.xml is written.
+            string dir = MakeInstallDir();
+            Assert.Equal(7, RunInstutil("/CMD:InstallJobServer /SvcName: /InstallDir:" + dir + " /AutoCommit:Yes"));
+            Assert.False(File.Exists(Path.Combine(dir, "JobServer", "Jobs.xml")));
+        }
+
+        [Fact]
+        public void UnknownCommandGivesUnknownCommand()
+        {
+            Assert.Equal(3, RunInstutil("/CMD:Bogus"));
+        }
+    }
+}
