@@ -64,8 +64,7 @@ namespace Jaldeto.DataAccess.SqlServer {
 				case ValueBase.Tyear: 
 					return "SpGetRecordedValuesAvgYear";
 				default: 
-					// The parameter name given here is "valueBase", not the actual name vBase.
-					throw new ArgumentException("Unbekannte Verdichtungsstufe", "valueBase");
+					throw new ArgumentException("Unbekannte Verdichtungsstufe", "vBase");
 			}
 		}
 
@@ -80,7 +79,7 @@ namespace Jaldeto.DataAccess.SqlServer {
 				case ValueBase.Tyear:
 					return "SpGetRecordedValuesByParamKeyAvgYear";
 				default:
-					throw new ArgumentException("Unbekannte Verdichtungsstufe", "valueBase");
+					throw new ArgumentException("Unbekannte Verdichtungsstufe", "vBase");
 			}
 		}
 
