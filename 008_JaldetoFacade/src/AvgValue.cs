@@ -1,6 +1,6 @@
 using System;
 using Jaldeto.Facade.Properties;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 namespace Jaldeto.Facade
 {

@@ -31,13 +31,12 @@ namespace Jaldeto.Facade
     {
         Success = 0,
         PartialSuccess = 1,
-        Failure = 2
+        Failure = 2,
+        // The names the callers use: Ok = OK = Done, OkWithError = OKWithWarnings = Warning, Error.
+        Ok = Success, OK = Success, Done = Success,
+        OkWithError = PartialSuccess, OKWithWarnings = PartialSuccess, Warning = PartialSuccess,
+        Error = Failure
     }
-
-    /// <summary>
-    /// This is raised with the changed settings object and details of the change.
-    /// </summary>
-    public delegate void SettingChangedEventHandler(PlantDocumentSettings settings, SettingsChangedEventArgs args);
 
     /// <summary>
     /// Unknown is -1, so 0 is a real code and not a default "no result".

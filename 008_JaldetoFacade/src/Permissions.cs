@@ -144,11 +144,12 @@ namespace Jaldeto.Facade {
 				return;
 
 			DateTime now = DateTime.Now;
-			// Writes the file on every start while an expiration date exists; with a read-only
-			// file Save is still attempted here.
+			// Writes the file on every start while an expiration date exists (an instance without
+			// a file name keeps it in memory); with a read-only file Save is still attempted here.
 			if(Plant.IsLastAppStartNull() || Plant.LastAppStart < now) {
 				Plant.LastAppStart = now;
-				Save();
+				if(m_FileName.Length > 0)
+					Save();
 			}
 		}
 

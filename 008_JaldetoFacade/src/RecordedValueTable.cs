@@ -4,7 +4,7 @@ using System.Text;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 using Obrotro.Math;
 using Obrotro.Framework;
 

@@ -4,7 +4,7 @@ using System.Data;
 namespace Jaldeto.Facade
 {
 	using Jaldeto.Common;
-	using Jaldeto.Common.PlantData;
+	using static Jaldeto.Common.PlantData;
 
 	/// <summary>
 	/// One row per recording date and two columns per parameter: a_ for the average and u_ for the

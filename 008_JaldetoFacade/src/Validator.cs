@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Jaldeto.Facade
 {
-	using Jaldeto.Common.PlantData;
+	using static Jaldeto.Common.PlantData;
 
 	public class Validator
 	{

@@ -1,4 +1,4 @@
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 namespace Jaldeto.Facade.Calculation
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Excel;
 using System.Diagnostics;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 namespace Jaldeto.Facade.Calculation
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.CodeDom.Compiler;
 
 using Microsoft.CSharp;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 namespace Jaldeto.Facade.Calculation
 {

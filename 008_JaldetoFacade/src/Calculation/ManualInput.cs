@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using Jaldeto.Common.PlantData;
-using Jaldeto.Common.ReportPackData;
+using static Jaldeto.Common.PlantData;
+using static Jaldeto.Common.ReportPackData;
 
 namespace Jaldeto.Facade.Calculation
 {

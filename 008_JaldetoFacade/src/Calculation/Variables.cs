@@ -1,7 +1,7 @@
 using System;
 using Obrotro.Math;
 using Jaldeto.Common;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 using System.Data;
 using System.Collections.Generic;
 using Obrotro.Framework;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using Jaldeto.Classes.Propertygrid;
 using Jaldeto.Common;
 using Jaldeto.Facade.Calculation;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 using Jaldeto.DAL.Modules;
 using Obrotro.Framework;

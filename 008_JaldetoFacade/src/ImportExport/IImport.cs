@@ -3,7 +3,7 @@ using System.ComponentModel;
 using Obrotro.Framework;
 using Jaldeto.Common;
 using Jaldeto.Classes.Propertygrid;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 
 namespace Jaldeto.Facade.ImportExport
 {

@@ -1,0 +1,164 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Jaldeto.Common;
+using Jaldeto.Facade;
+using Jaldeto.Facade.Calculation;
+using Jaldeto.Facade.ImportExport;
+using Xunit;
+
+namespace Jaldeto.Tests
+{
+    public class FacadeTests
+    {
+        private static readonly Guid DemoPlant = new Guid("8B4D2A61-7C3E-4F59-A1D0-6E2B9C5F3A17");
+        private static readonly Period Hour = new Period(new DateTime(2024, 3, 4, 8, 0, 0), new DateTime(2024, 3, 4, 9, 0, 0));
+
+        // An in-memory licensed demo state (no file) with one user holding every right.
+        private static Permissions Licensed()
+        {
+            var perms = new Permissions();
+            var group = perms.Data.Group.NewGroupRow();
+            group.GroupId = 1;
+            perms.Data.Group.AddGroupRow(group);
+            foreach (string task in perms.GetPermissionList().Keys)
+                perms.Data.Permission.AddPermissionRow(group, task, true);
+            var user = perms.Data.User.NewUserRow();
+            user.UserGuid = Guid.NewGuid();
+            user.LoginName = "tester";
+            perms.Data.User.AddUserRow(user);
+            perms.Data.GroupMember.AddGroupMemberRow(user, group);
+            perms.Plant.ExpirationDate = DateTime.MaxValue;
+            Assert.True(perms.Logon("tester", "", false));
+            return Permissions.Current = perms;
+        }
+
+        private static string CopyOfShippedSec()
+        {
+            string file = Path.Combine(TestEnv.NewTempDir(), "WipClient.sec");
+            File.Copy(TestEnv.Bin("WipClient.sec"), file);
+            return file;
+        }
+
+        private static bool[] Rights(Permissions perms)
+        {
+            return perms.GetPermissionList().Keys.Select(task => (bool)typeof(Permissions)
+                .GetField(task, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(perms)).ToArray();
+        }
+
+        [Fact]
+        public void DemoDocumentLoads()
+        {
+            var system = new PlantDocumentSystem(Licensed());
+
+            PlantDocument doc = system.LoadPlantDocument(DemoPlant);
+
+            Assert.Equal("Demo plant", system.GetPlantList()[DemoPlant].Name);
+            Assert.Equal("OL1", doc.PlantOvenLines.Single().Key);
+            Assert.Equal(3 * 144 * 13, doc.RecValue.Count);
+        }
+
+        [Fact]
+        public void NewDocumentIsMadeFromTheTemplate()
+        {
+            PlantDocument doc = new PlantDocumentSystem(Licensed()).CreateNewPlantDocument(Guid.NewGuid());
+
+            OvenLine line = doc.PlantOvenLines.Single();
+            Assert.Equal(1, doc.ParamTemplateVersion);
+            Assert.NotNull(doc.Property.GetByPlantKey(doc.Key, "ContactEmail"));
+            Assert.NotNull(doc.Param.FindByPrimaryKeys("cCH4gas", 1));
+            Assert.NotNull(doc.Param.FindByPrimaryKeys("Mwastetot", line.ComponentId));
+            Assert.Equal("Jaldeto.DataExchange.dll:Jaldeto.DataExchange.CsvImport", doc.ImportDefinition.Single().ImportDefType);
+            Assert.Equal(13, doc.ImportRef.Count);
+            Assert.Equal("C14", doc.ImportRef.Single(r => r.ParamKey == "cCO2fg").Path);
+        }
+
+        [Fact]
+        public void LogonIsRefusedWithoutLicenceAndGrantedWithOne()
+        {
+            var unlicensed = new Permissions(CopyOfShippedSec());
+            Assert.True(unlicensed.IsAppExpired());
+            Assert.False(unlicensed.Logon("Admin", "", false));
+            Assert.DoesNotContain(true, Rights(unlicensed));
+            Assert.Throws<PermissionException>(() => new PlantDocumentSystem(unlicensed).LoadPlantDocument(DemoPlant));
+
+            // the shipped users and groups, licensed in memory only
+            var perms = new Permissions();
+            perms.Data.Merge(unlicensed.Data);
+            perms.Plant.ExpirationDate = DateTime.MaxValue;
+            Assert.True(perms.Logon("Admin", "", false));
+            Assert.DoesNotContain(false, Rights(perms));
+            Assert.True(perms.Logon("JaldetoUtil", "", false));
+            Assert.True(perms.ImportRecValues && !perms.AdminUsers);
+
+            // after the expiration date, within the grace period, only five tasks keep their grant
+            perms.Plant.ExpirationDate = DateTime.Now.AddDays(-1);
+            perms.ApplyPermissions();
+            Assert.True(perms.LoadPlantDocs && !perms.ImportRecValues);
+        }
+
+        [Fact]
+        public void PermissionsAreSavedAndReadBack()
+        {
+            string file = CopyOfShippedSec();
+            var perms = new Permissions(file);
+            perms.Data.User.Single(u => u.LoginName == "Admin").Name = "Chief";
+            perms.Save();
+
+            Assert.Equal("Chief", new Permissions(file).Data.User.Single(u => u.LoginName == "Admin").Name);
+        }
+
+        [Fact]
+        public void UserCodeAndBuiltInCalculatorCalculate()
+        {
+            PlantDocument doc = new PlantDocumentSystem(Licensed()).LoadPlantDocument(DemoPlant);
+            OvenLine line = doc.PlantOvenLines[0];
+            doc.CalcSourceCode = @"
+protected override void Calculate(bool adjustment) { CO2tot = Vfg * cCO2fg / 100 * rhoCO2 / 1000; }
+protected override bool CheckData() { return true; }
+protected override void CalculateReportTotals() { }
+public override string Version { get { return ""user""; } }";
+            var vars = new Variables(doc, true);
+            Assert.False(vars.InitVars(Hour, line, null, null, Hour).HasErrors());
+            double co2 = vars["Vfg"].Value.Avg * vars["cCO2fg"].Value.Avg / 100 * 1.977 / 1000;
+
+            CalcResult user = Compiler.GetCalculator(doc, true).Calc(vars, false);
+            Assert.True(user.Success);
+            Assert.Equal(co2, vars["CO2tot"].Value.Avg, 9);
+
+            var builtIn = new CompiledCalculator(doc, true);
+            Assert.True(builtIn.Check(Hour, line, null).Success);
+            CalcResult result = builtIn.Calc(vars, false);
+            Assert.True(result.Success);
+            Assert.Equal(co2, vars["CO2tot"].Value.Avg, 9);
+            Assert.True(vars["CO2tot"].Value.Uncert > 0);
+            Assert.Equal(vars["Esteamout"].Value.Avg / 0.85, vars["Etot"].Value.Avg, 9);
+            Assert.InRange(vars["Hv"].Value.Avg, 8000, 11000);
+        }
+
+        [Fact]
+        public void CheckFailsOnMissingData()
+        {
+            PlantDocument doc = new PlantDocumentSystem(Licensed()).LoadPlantDocument(DemoPlant);
+            OvenLine line = doc.PlantOvenLines[0];
+            var calc = new CompiledCalculator(doc, true);
+            doc.RecValue.FindByPrimaryKeys("Vfg", line.ComponentId, Hour.LastDate).Delete();
+
+            CalcResult result = calc.Check(Hour, line, null);
+
+            Assert.False(result.Success);
+            Assert.Equal("Vfg", result.Messages.Single().ParamKey);
+            Assert.False(calc.Check(new Period(Hour.FirstDate.AddDays(-1), Hour.LastDate.AddDays(-1)), line, null).Success);
+        }
+
+        [Fact]
+        public void ModuleManagerGivesNullForANonProcessor()
+        {
+            var manager = new ModuleManager();
+
+            Assert.Null(manager.CreateImportProcessor("Jaldeto.Facade.dll:Jaldeto.Facade.ImportExport.ImportResult"));
+            Assert.Throws<ArgumentException>(() => manager.CreateCalcExportProcessor("Jaldeto.Facade.ImportResult"));
+        }
+    }
+}
