@@ -10,13 +10,14 @@ using Xunit;
 
 namespace Jaldeto.Tests
 {
+    [Collection("Demo document")] // not in parallel: the facade opens Parameter.xls without sharing
     public class FacadeTests
     {
-        private static readonly Guid DemoPlant = new Guid("8B4D2A61-7C3E-4F59-A1D0-6E2B9C5F3A17");
+        internal static readonly Guid DemoPlant = new Guid("8B4D2A61-7C3E-4F59-A1D0-6E2B9C5F3A17");
         private static readonly Period Hour = new Period(new DateTime(2024, 3, 4, 8, 0, 0), new DateTime(2024, 3, 4, 9, 0, 0));
 
         // An in-memory licensed demo state (no file) with one user holding every right.
-        private static Permissions Licensed()
+        internal static Permissions Licensed()
         {
             var perms = new Permissions();
             var group = perms.Data.Group.NewGroupRow();

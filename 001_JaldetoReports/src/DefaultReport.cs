@@ -52,10 +52,8 @@ namespace Jaldeto.Reports
 			{
 				if ( m_ReportName == null )
 				{
-					m_ReportName = string.Format(
-						"{0} - {1}",
-						base.ReportName,
-						m_plantDoc.PlantName );
+					// The base name already ends with the plant name.
+					m_ReportName = base.ReportName;
 				}
 
 				return m_ReportName;

@@ -471,7 +471,7 @@ namespace Jaldeto.Reports
          if (row == null)
          {
             if (!String.IsNullOrEmpty(compKey))
-               FWTrace.TraceWarning(String.Format(Properties.Resources.NoParamOfComponent, paramKey, compKey));
+               FWTrace.TraceWarning(String.Format(Properties.Resources.NoParamOfComponent, compKey, paramKey));
             else
                FWTrace.TraceWarning(String.Format(Properties.Resources.NoPlantParamWithKey, paramKey));
          }
@@ -491,7 +491,7 @@ namespace Jaldeto.Reports
             }
             row = m_PlantDoc.Property.GetByComponentKey(compId, propKey);
             if (row == null)
-               FWTrace.TraceWarning(String.Format(Properties.Resources.NoPropOfComponent, propKey, compKey));
+               FWTrace.TraceWarning(String.Format(Properties.Resources.NoPropOfComponent, compKey, propKey));
          }
          else
          {

@@ -6,11 +6,17 @@ namespace Jaldeto.Reports
 	/// </summary>
 	public enum ReportingStep
 	{
+		Unused = 0,
 		OneHourOverlaping = 1,
 		FourHours = 4,
 		Days = 24,
 		Weeks = 168,
 		Months = 720,
-		Years = 8640
+		Years = 8640,
+		// Names the client uses for the same steps (declared after them, so that ToString gives the names above).
+		_4Hour = FourHours,
+		DayProductionData285 = Days,
+		MonthProductionData620 = Months,
+		MaintenanceDataExcludingNonOperationalTimes3500 = FourHours
 	}
 }

@@ -117,9 +117,7 @@ namespace Jaldeto.Quality
 
 			if (a == 0) return 100;
 
-			// A negative A yields a negative percentage, since only the numerator is made
-			// absolute.
-			return Math.Abs(b - a) * 100 / a;
+			return Math.Abs(b - a) * 100 / Math.Abs(a);
 		}
 	}
 }

@@ -65,6 +65,7 @@ namespace Obrotro.Reporting
                 // transparency from PNG or GIF sources is not preserved.
                 MemoryStream ms = new MemoryStream();
                 image.Save(ms, ImageFormat.Jpeg);
+                ms.Position = 0;
                 Siberix.Graphics.Image siberixImage = new Siberix.Graphics.Image(ms);
 
                 IImage imageElement = group.AddImage(siberixImage);

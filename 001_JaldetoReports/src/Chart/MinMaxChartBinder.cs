@@ -132,7 +132,7 @@ namespace Jaldeto.Reports.Chart
 			}
 			else
 			{
-				FWTrace.TraceWarning("The expression 'ExpValue' returns no values!", item.ExpValue);
+				FWTrace.TraceWarning("The expression '{0}' returns no values!", item.ExpValue);
 			}
 
 		}

@@ -1,0 +1,132 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Jaldeto.Common;
+using Jaldeto.Facade;
+using Jaldeto.Facade.Calculation;
+using Jaldeto.Quality;
+using Jaldeto.Reports;
+using Obrotro.Reporting;
+using Xunit;
+
+namespace Jaldeto.Tests
+{
+    [Collection("Demo document")]
+    public class ReportsTests
+    {
+        private static readonly Period Day = new Period(new DateTime(2024, 3, 4), new DateTime(2024, 3, 5));
+
+        private static PlantDocument Demo()
+        {
+            return new PlantDocumentSystem(FacadeTests.Licensed()).LoadPlantDocument(FacadeTests.DemoPlant);
+        }
+
+        // A report pack over the day with a manual waste total for OL1, saved into the document as the client does it.
+        private static ManualInput Pack(PlantDocument doc)
+        {
+            var packs = new ReportPackData();
+            var pack = packs.ReportPack.AddReportPackRow(1, Day.FirstDate, Day.LastDate, "Day");
+            packs.UserInput.AddUserInputRow(pack, "Mwastetot", doc.PlantOvenLines[0].ComponentId, Day.FirstDate, 290, 3)["RecDate"] = DBNull.Value;
+            doc.ReportPackData = packs;
+            new PlantDocumentSystem(Permissions.Current).SavePlantDocument(doc);
+            return new ManualInput(doc, pack);
+        }
+
+        [Fact]
+        public void LineIsCalculatedInStepsByTheBuiltInAndTheUserCalculator()
+        {
+            PlantDocument doc = Demo();
+
+            ReportLineData line = new ReportCalculator2012(doc, null, true, true).Calculate(ReportingStep._4Hour, doc.PlantOvenLines[0], Day, false);
+
+            Assert.Equal(Enumerable.Range(1, 6).Select(i => Day.FirstDate.AddHours(4 * i)), line.CalcResultNldr.Rows.Cast<DataRow>().Select(r => (DateTime)r["Date"]));
+            Assert.All(line.CalcResultNldr.Rows.Cast<DataRow>(), r => Assert.True((bool)r["Passed"]));
+            Assert.Equal(line.CommonNLDR.FindByKey("CO2tot").AVG, line.CalcResultNldr.GetAllValues("CO2tot").Sum(), 0);
+
+            doc.CalcSourceCode = @"
+protected override void Calculate(bool adjustment) { CO2tot = 1; }
+protected override bool CheckData() { return true; }
+protected override void CalculateReportTotals() { }
+public override string Version { get { return ""user""; } }";
+            ReportData user = new ReportCalculator2012(doc, null, true, true).CalculateReport(ReportingStep.Days, Day, false);
+
+            Assert.Equal("user", user.CalcVersion);
+            Assert.Equal(new[] { 1.0 }, user.Lines["OL1"].CalcResult.GetAllValues("CO2tot"));
+        }
+
+        [Fact]
+        public void ReportPeriodRules()
+        {
+            PlantDocument doc = Demo();
+            OvenLine line = doc.PlantOvenLines[0];
+            var calc = new ReportCalculator2012(doc, Pack(doc), false, true);
+
+            Assert.Throws<ArgumentException>(() => calc.Calculate(ReportingStep.Days, line, new Period(Day.FirstDate, Day.LastDate.AddHours(1)), false));
+
+            calc.Progress += (s, e) => e.Cancel = true; // stops after the periods are set
+            calc.Calculate(ReportingStep.OneHourOverlaping, line, Day, false);
+            Assert.Equal(Day.FirstDate.AddMinutes(-JaldetoConfig.System.CalcObservPeriod), calc.ObservedPeriod.FirstDate);
+            calc.Calculate(ReportingStep.Weeks, line, Day, false);
+            Assert.Equal(Day.FirstDate, calc.ObservedPeriod.FirstDate);
+        }
+
+        [Fact]
+        public void ReportDocumentIsGeneratedFromTheDefaultTemplate()
+        {
+            PlantDocument doc = Demo();
+            ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.FourHours, Day, false);
+            var report = new DefaultReport("Daily report", doc, data);
+            string file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
+
+            report.BuildReport(TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"));
+            report.Publish(file, ReportFormat.PDF);
+
+            string text = File.ReadAllText(file);
+            var totals = data.Lines["OL1"].CommonNLDR;
+            Assert.Contains("Title: Daily report - Demo plant" + Environment.NewLine, text);
+            Assert.Contains("Period: 04.03.2024 00:00 - 04.03.2024 23:59", text);
+            Assert.Contains("Waste: 290±1% t", text);
+            Assert.Contains("CO2 per t waste: " + (totals.FindByKey("CO2tot").AVG / 290).ToString("0.000") + " t/t", text);
+            Assert.Matches(@"\[image bytes=""\d{4,}"" width=""453.5pt"" height=""226.8pt""\]", text);
+            Assert.Contains("Failed plausibility checks:", text);
+        }
+
+        [Fact]
+        public void ReferenceSystemIsSavedLoadedAndComparedWithARecalculation()
+        {
+            PlantDocument doc = Demo();
+            ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.Days, Day, false);
+            string param = TestEnv.Bin(@"Templates\Parameter.xls");
+            string file = Path.Combine(TestEnv.NewTempDir(), "demo.brefsys");
+
+            new ReferenceSystem(doc, param, data).Save(file, param);
+            var loaded = new ReferenceSystem(file);
+            // the client's recalculation, here on 10 % more flue gas
+            foreach (var v in loaded.PlantDoc.RecValue.Where(v => v.ParamKey == "Vfg"))
+                v.NumValue *= 1.1;
+            var steps = (ReportingStep)Enum.Parse(typeof(ReportingStep), loaded.ReportData.ReportingSteps);
+            ReportData again = new ReportCalculator2012(loaded.PlantDoc, new ManualInput(loaded.PlantDoc, loaded.PlantDoc.ReportPackData.ReportPack[0]), false, true)
+                .CalculateReport(steps, new Period(loaded.ReportData.PeriodFirst, loaded.ReportData.PeriodLast), false);
+            TestResultData result = new ResultComparer(loaded, again).Compare();
+
+            var co2 = result.CalcCompare.Single(r => r.Key == "CO2tot");
+            Assert.Equal(data.Plant.Common.FindByKey("CO2tot").AVG, co2.AVG_A);
+            Assert.Equal(10, co2.AVG_Delta, 6);
+            Assert.Equal(0, result.CalcCompare.Single(r => r.Key == "Mwaste").AVG_Delta);
+        }
+
+        [Fact]
+        public void DeltaIsRelativeToTheSizeOfTheReference()
+        {
+            var a = new ReportData();
+            a.Plant.Common.Rows.Add("dT", -50.0, DBNull.Value);
+            var b = new ReportData();
+            b.Plant.Common.Rows.Add("dT", -55.0, DBNull.Value);
+
+            var compare = new ResultComparer(new ReferenceSystem(new PlantDocument(), TestEnv.Bin(@"Templates\Parameter.xls"), a), b).Compare();
+
+            Assert.Equal(10, compare.CalcCompare.Single().AVG_Delta, 9);
+        }
+    }
+}
