@@ -7,7 +7,7 @@ namespace Jaldeto.WipClient
     using System.Text;
 
     using Jaldeto.Common;
-    using Jaldeto.Common.PlantData;
+    using static Jaldeto.Common.PlantData;
     using Jaldeto.Facade;
     using Jaldeto.Facade.ImportExport;
     using Obrotro.Framework;

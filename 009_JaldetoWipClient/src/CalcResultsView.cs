@@ -5,9 +5,11 @@ namespace Jaldeto.WipClient
     using System.IO;
     using System.Linq;
 
+    using Jaldeto.Common;
     using Jaldeto.Facade;
     using Jaldeto.Facade.Calculation;
     using Janus.Windows.GridEX;
+    using Obrotro.Framework;
 
     /// <summary>
     /// Implements a pane showing the calculated results for the selected oven line.

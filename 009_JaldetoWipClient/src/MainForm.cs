@@ -57,6 +57,7 @@ namespace Jaldeto.WipClient
 			m_ChartView.Dock = DockStyle.Fill;
 			m_TraveView = new TraceView();
 			m_TraveView.Dock = DockStyle.Fill;
+			m_TraveView.ContextMenuStrip = CtxTraceView;
 			m_StatusView = new StatusView();
 			m_StatusView.Dock = DockStyle.Fill;
 			contentPanelContainer.Controls.Add(m_ChartView);

@@ -111,6 +111,9 @@ namespace Jaldeto.WipClient {
 				else if (string.Compare(arg, "/dongle", true) == 0) {
 					scanDongle = true;
 				}
+				else if (string.Compare(arg, "/multiinstance", true) == 0) {
+					// handled by CanStartMultipleInstances
+				}
 				else {
 					// Any argument that is not a known switch is taken as the file name; with
 					// several, the last one wins.
@@ -164,7 +167,7 @@ namespace Jaldeto.WipClient {
 
 			// autologon
 			if (Settings.UseAutoLogon) {
-				this.ShowSplashStatus(splashForm, StringResources.LogonWithWinUser);
+				this.ShowSplashStatus(splashForm, StringResources.LogonWithWinUser, System.Security.Principal.WindowsIdentity.GetCurrent().Name);
 				Perms.Logon();
 				if (Perms.IsLoggedOn) {
 					LoadDefaultPlantDoc(splashForm);	// Load default plant
@@ -284,13 +287,14 @@ namespace Jaldeto.WipClient {
 			try {
 				ShowSplashStatus(splashForm, StringResources.LoadingPerms);
 
-				// Copy default Permissions.xml from app startup dir, if it does not exist in user configuration
+				// Copy the default WipClient.sec from app startup dir, if it does not exist in the common application data
 				string filePath = Settings.PermissionFile;
 				FileInfo fi = new FileInfo(filePath);
 				try {
 					if (!fi.Exists) {
 						// A missing permission file is seeded from the file of the same name in
 						// the startup directory; a failed copy is reported like a failed load.
+						Directory.CreateDirectory(fi.DirectoryName);
 						File.Copy(Application.StartupPath + @"\" + fi.Name, filePath);
 					}
 

@@ -1,6 +1,7 @@
 // Stand-in for TraceView of Obrotro.Controls (the maker's control library, not available): a
 // UserControl that shows the trace output (System.Diagnostics.Trace, which FWTrace writes to) in a
-// read-only text box. Messages from other threads are passed on with BeginInvoke.
+// read-only text box (which also shows the control's context menu). Messages from other threads are
+// passed on with BeginInvoke.
 using System.Diagnostics;
 using System.Windows.Forms;
 
@@ -16,6 +17,13 @@ namespace Obrotro.Controls
 			Controls.Add(m_Output);
 			m_Listener = new Listener(this);
 			Trace.Listeners.Add(m_Listener);
+		}
+
+		/// <summary>The control's context menu is also the text box's.</summary>
+		protected override void OnContextMenuStripChanged(System.EventArgs e)
+		{
+			m_Output.ContextMenuStrip = ContextMenuStrip;
+			base.OnContextMenuStripChanged(e);
 		}
 
 		public void ClearOutput()

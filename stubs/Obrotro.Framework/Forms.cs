@@ -109,7 +109,8 @@ namespace Obrotro.Framework
 		public void ShowStatus(string text)
 		{
 			m_Status.Text = text;
-			m_Status.Update();
+			// The caller keeps the thread busy: the window's pending first paint is done here.
+			Application.DoEvents();
 		}
 	}
 }

@@ -1,5 +1,6 @@
 namespace Jaldeto.WipClient.Properties {
     using Jaldeto.Common;
+    using Obrotro.Framework;
     using System;
     using System.Collections.Generic;
     using System.IO;
