@@ -6,7 +6,7 @@ using System.Globalization;
 using Jaldeto.Common;
 using Jaldeto.Facade;
 using Jaldeto.Facade.ImportExport;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 using Obrotro.Framework;
 
 namespace Jaldeto.DataExchange

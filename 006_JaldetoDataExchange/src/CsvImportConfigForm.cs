@@ -97,6 +97,8 @@ namespace Jaldeto.DataExchange
 		private void PopulateLocaleCombo()
 		{
 			cboLocale.Items.Clear();
+			// The invariant culture is listed too: it is the default where no regional format is set.
+			cboLocale.Items.Add(CultureInfo.InvariantCulture.DisplayName, CultureInfo.InvariantCulture.Name);
 			CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
 			// Sorted by display name so the language list reads alphabetically.
 			System.Array.Sort(cultures, CultureInfoComparer);

@@ -8,6 +8,7 @@ using Jaldeto.Cmd.Util.Command;
 
 namespace Jaldeto.Cmd.Util
 {
+#if OLD_EXIT_CODES // not built: the exit codes are those of Program.cs, whose members all callers use
 	/// <summary>
 	/// These values are the process exit codes, so scripts that call the tool depend on them;
 	/// renumbering them breaks those callers.
@@ -40,13 +41,14 @@ namespace Jaldeto.Cmd.Util
 		InvalidExportPeriod = 23,
 		UnhandledException = 255
 	}
+#endif
 
 	internal class Program
 	{
 		/// <summary>
 		/// This path is relative to the common application data folder.
 		/// </summary>
-		const string PermissionFileSubDir = @"obrotro software\Jaldeto\WipClient.sec";
+		const string PermissionFileSubDir = @"contoso labs\Jaldeto\WipClient.sec";
 
 		private static string _assemblyProduct;
 
@@ -54,7 +56,7 @@ namespace Jaldeto.Cmd.Util
 		static void Main(string[] args)
 		{
 			// Hooked up first so that a failure during config or permission loading still ends
-			// with exit code 255.
+			// with exit code UnhandledException.
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(OnUnhandledException);
 
 			// Set before the config is loaded.
@@ -176,8 +178,9 @@ namespace Jaldeto.Cmd.Util
 			try
 			{
 				// On first use, a permission file shipped next to the executable is copied to the
-				// common data path. A missing source or an unwritable target ends up in the catch
-				// below.
+				// common data path, whose folder is made first. A missing source or an unwritable
+				// target ends up in the catch below.
+				Directory.CreateDirectory(permissionFileInfo.DirectoryName);
 				if (!permissionFileInfo.Exists)
 					File.Copy(Path.Combine(Path.GetDirectoryName(Helper.GetStartupPath()), permissionFileInfo.Name), permissionFile);
 

@@ -8,7 +8,7 @@ using Obrotro.Framework;
 
 using Jaldeto.Common;
 using Jaldeto.Common.DataSetCSV;
-using Jaldeto.Common.PlantData;
+using static Jaldeto.Common.PlantData;
 using Jaldeto.Facade;
 using Jaldeto.Facade.Calculation;
 using Jaldeto.Facade.ImportExport;
@@ -275,7 +275,8 @@ namespace Jaldeto.DataExchange.CalcExport
             dict.Add("fff", now.ToString("fff"));
             fileName = StringUtil.ReplaceTokens(fileName, dict);
 
-            string directory = Path.GetDirectoryName(fileName);
+            // A name without a folder is taken as relative to the current folder.
+            string directory = Path.GetDirectoryName(Path.GetFullPath(fileName));
             string extension = Path.GetExtension(fileName);
             string name = Path.GetFileNameWithoutExtension(fileName);
             // Without a ${sheet} token the sheet name is appended, e.g. "out.csv" with sheet
@@ -363,8 +364,7 @@ namespace Jaldeto.DataExchange.CalcExport
             #endregion
 
             #region Check OvenLine
-            // These checks set Error but do not return, so the calculation still runs afterwards,
-            // with a null oven when the key is unknown.
+            // A missing or unknown oven line sets Error and ends the export before the calculation.
             if (string.IsNullOrEmpty(m_Config.OvenLine))
             {
                 res.ResultCode = ResultCode.Error;
@@ -376,6 +376,7 @@ namespace Jaldeto.DataExchange.CalcExport
             {
                 res.ResultCode = ResultCode.Error;
                 res.AddMessage(MessageLevel.Error, "The plant document doesn’t contain an oven line with the key '{0}'!", m_Config.OvenLine);
+                return res;
             }
             #endregion
 

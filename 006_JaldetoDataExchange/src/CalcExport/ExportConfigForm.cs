@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Data;
@@ -113,7 +114,7 @@ namespace Jaldeto.DataExchange.CalcExport
             cboLocale.Items.Clear();
 
             // custom self-discribing 
-            cboLocale.Items.Add(CultureInfo.InvariantCulture.DisplayName, CultureInfo.InvariantCulture);
+            cboLocale.Items.Add(CultureInfo.InvariantCulture.DisplayName, CultureInfo.InvariantCulture.Name);
 
             // .NET standard cultures
             CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
@@ -129,8 +130,10 @@ namespace Jaldeto.DataExchange.CalcExport
         private void PopulateCalcStepCombo()
         {
             cboCalcSteps.Items.Clear();
-            foreach (ReportingStep step in Enum.GetValues(typeof(ReportingStep)))
+            // The enum also names some steps a second time and has Unused: each step is listed once.
+            foreach (ReportingStep step in Enum.GetValues(typeof(ReportingStep)).Cast<ReportingStep>().Distinct())
             {
+                if (step == ReportingStep.Unused) continue;
                 cboCalcSteps.Items.Add(Strings.Find(step), step);
             }
         }

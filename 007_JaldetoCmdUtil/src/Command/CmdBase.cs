@@ -21,7 +21,7 @@ namespace Jaldeto.Cmd.Util.Command
 		/// Printed ahead of the help of every command found by GetAvailableCommands.
 		/// </summary>
 		const string CommonHelp =
-@"biomautil /CMD:{Command} [/PlantGuid:{PlantGuid}] [/?|Help]
+@"JaldetoUtil /CMD:{Command} [/PlantGuid:{PlantGuid}] [/?|Help]
 
 /PlantGuid:{PLantGuid}:
    The plant GUID (Global Unique Identification) of the plant document.

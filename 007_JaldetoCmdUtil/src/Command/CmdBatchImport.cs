@@ -102,7 +102,7 @@ namespace Jaldeto.Cmd.Util.Command
                 + "            the JALDETO client.\r\n   "
 
                 + "\r\n"
-                + "   biomautil /CMD:BatchImport";
+                + "   JaldetoUtil /CMD:BatchImport";
         }
         
         internal override void Execute()

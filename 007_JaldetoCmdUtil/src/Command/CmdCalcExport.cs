@@ -1,5 +1,6 @@
 using System;
 
+using Jaldeto.Facade;
 using Jaldeto.Facade.Calculation;
 using Jaldeto.Facade.ImportExport;
 using Jaldeto.Common;
@@ -55,6 +56,7 @@ namespace Jaldeto.Cmd.Util.Command
 				try
 				{
 					_periodCount = Convert.ToInt32(sValue);
+					if (_periodCount < 1) throw new ArgumentOutOfRangeException("PeriodCount");
 				}
 				catch
 				{
@@ -120,7 +122,7 @@ namespace Jaldeto.Cmd.Util.Command
             definition specifies the format and the calculation steps.
             Use double quotes ("") to encapsulate file name with blanks. 
 
-   biomautil /CMD:CalcExport /ExportDefId:1 /FileName:""C:\Temp\my output file name.csv"" /PeriodCount:14 /Period:Days";
+   JaldetoUtil /CMD:CalcExport /ExportDefId:1 /FileName:""C:\Temp\my output file name.csv"" /PeriodCount:14 /Period:Days";
 			
 		}
 
@@ -177,6 +179,8 @@ namespace Jaldeto.Cmd.Util.Command
 				ShowResult(res);
 				if (_addProtocol)
 					AddCalcExportProtocol(res);
+				if (res.ResultCode == ResultCode.Error)
+					Program.Exit(ExitCodes.ExportFailed);
 
 			}
 			catch (Exception ex)
@@ -253,7 +257,7 @@ namespace Jaldeto.Cmd.Util.Command
 			}
 			else
 			{
-				ShowError("Creating export processor failed!");
+				ShowError("Invalid export period!");
 				Program.Exit(ExitCodes.InvalidExportPeriod);
 			}
 			return new Period(dFirst, dLast);

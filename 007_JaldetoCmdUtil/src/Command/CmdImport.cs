@@ -89,7 +89,7 @@ namespace Jaldeto.Cmd.Util.Command
                 + "             name if it contains blanks. \r\n   "
 
                 + "\r\n"
-                + "   biomautil /CMD:Import /FileName:\"C:Temp\\Import file from SPS.csv\"";
+                + "   JaldetoUtil /CMD:Import /FileName:\"C:Temp\\Import file from SPS.csv\"";
         }
 
         #endregion
@@ -121,13 +121,12 @@ namespace Jaldeto.Cmd.Util.Command
                 ShowError("A 'FileName' needs to be passed as import source!");
                 Program.Exit(ExitCodes.InvalidImportFileName);
             }
-            // An unreadable file exits with InvalidImportDefId rather than InvalidImportFileName,
-            // and scripts that check the exit code see that value.
+            // An unreadable file exits with InvalidImportFileName.
             if (!FileSystem.CheckReadAccess(_fileName))
             {
                 string m = "Can't read the import file!\r\nFile name: '{0}'\r\nPlease check if the file exists or if it is locked by another application process.";
                 ShowError(string.Format(m, _fileName));
-                Program.Exit(ExitCodes.InvalidImportDefId);
+                Program.Exit(ExitCodes.InvalidImportFileName);
             }
 
             //
