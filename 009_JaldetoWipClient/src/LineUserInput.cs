@@ -739,6 +739,8 @@ namespace Jaldeto.WipClient
 			// 
 			// gridAdj
 			// 
+			// Rows are added by the user (AddingRecord); the Janus layout held this, the stand-in's holds columns only.
+			this.gridAdj.AllowAddNew = Janus.Windows.GridEX.InheritableBoolean.True;
 			this.gridAdj.AllowDelete = Janus.Windows.GridEX.InheritableBoolean.True;
 			this.gridAdj.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
 						| System.Windows.Forms.AnchorStyles.Left)

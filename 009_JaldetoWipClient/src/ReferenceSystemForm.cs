@@ -4,6 +4,7 @@ namespace Jaldeto.WipClient
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
+    using System.Linq;
     using System.Diagnostics;
     using System.Drawing;
     using System.Text;
@@ -11,7 +12,7 @@ namespace Jaldeto.WipClient
     using Jaldeto.Facade;
     using Jaldeto.Facade.Calculation;
     using Jaldeto.Common;
-    using Jaldeto.Common.ReportPlantData;
+    using static Jaldeto.Common.ReportPlantData;
     using Jaldeto.Quality;
     using Jaldeto.Quality.Logic;
     using Jaldeto.Reports;
@@ -53,7 +54,8 @@ namespace Jaldeto.WipClient
         private void PopulateReportingsStepsCombo()
         {
             cboReportingSteps.Items.Clear();
-            foreach (ReportingStep type in Enum.GetValues(typeof(ReportingStep)))
+            // Steps with several names are listed once.
+            foreach (ReportingStep type in Enum.GetValues(typeof(ReportingStep)).Cast<ReportingStep>().Distinct())
             {
             	// Unused is never offered as a choice.
             	if(type == ReportingStep.Unused) continue;
@@ -186,9 +188,11 @@ namespace Jaldeto.WipClient
             {
                 // Load reference system
                 worker = sender as BackgroundWorker;
-                // The old reference is dropped before loading. If the load throws, the field stays
-                // null and the dependent tabs stay disabled.
+                // The old reference and its recalculation are dropped before loading (the new
+                // reference must not be compared with the old result). If the load throws, the
+                // field stays null and the dependent tabs stay disabled.
                 this._refSystem = null;
+                this._CalculatedData = null;
                 e.Result = new ReferenceSystem(this.txtRefSystemFile.Text);
             }
             else

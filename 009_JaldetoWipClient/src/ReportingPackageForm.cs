@@ -8,6 +8,7 @@ namespace Jaldeto.WipClient
 	using Jaldeto.Facade;
 	using Jaldeto.Reports;
 	using Jaldeto.Common;
+	using Calculation = Jaldeto.Facade.Calculation;
 
     public class ReportingPackageForm : System.Windows.Forms.Form
     {
@@ -247,7 +248,9 @@ namespace Jaldeto.WipClient
                 // The new data replaces the document's pack before saving, so the next open of
                 // this dialog starts from it.
                 m_Doc.ReportPackData = m_Data;
-                WipClient.Current.SaveDocument();
+                // Saved here, not through WipClient.SaveDocument, which reports a failure and goes
+                // on: Export would then write the document's old pack.
+                WipClient.Current.PlantDocSystem.SavePlantDocument(m_Doc);
                 return true;
             }
             catch (Exception ex)

@@ -160,7 +160,7 @@ namespace Janus.Windows.GridEX
         private string m_BaseFilter, m_BaseSort;
         private bool m_ViewPending, m_InFormat, m_Editing, m_Picked;
         private int m_InValueChanged;
-        private GridEXRow m_EditRow, m_NewRow;
+        private GridEXRow m_EditRow, m_NewRow, m_Checking;
         private object[] m_Snapshot;
         private InheritableBoolean m_AllowEdit, m_AllowAddNew, m_AllowDelete, m_RowHeaders, m_ColumnHeaders;
         private SelectionMode m_SelectionMode;
@@ -298,7 +298,7 @@ namespace Janus.Windows.GridEX
 
         public GridEXRow AddItem() { return RowAt(G.Rows.Add()); }
 
-        public GridEXRow GetRow() { return G.CurrentCell == null ? null : RowAt(G.CurrentCell.RowIndex); }
+        public GridEXRow GetRow() { return m_Checking ?? (G.CurrentCell == null ? null : RowAt(G.CurrentCell.RowIndex)); }
 
         public GridEXRow[] GetRows()
         {
@@ -479,7 +479,10 @@ namespace Janus.Windows.GridEX
             bool adding = m_EditRow == m_NewRow;
             CancelEventArgs e = new CancelEventArgs();
             CancelEventHandler h = adding ? AddingRecord : UpdatingRecord;
-            if (h != null) h(this, e);
+            // While its row is checked, GetRow gives that row (the current cell may have moved on).
+            m_Checking = m_EditRow;
+            try { if (h != null) h(this, e); }
+            finally { m_Checking = null; }
             if (e.Cancel) return false;
             m_EditRow.Formatted = false;
             m_EditRow = m_NewRow = null;
@@ -629,9 +632,13 @@ namespace Janus.Windows.GridEX
                 if (m_NewRow != null && m_NewRow.R.Index == e.RowIndex) m_NewRow = null;
                 return;
             }
-            if (ValidateRow()) return;
+            // Mono raises RowLeave for moves inside the row too, so the row is checked once the move is done.
             int row = e.RowIndex, col = Math.Max(0, e.ColumnIndex);
-            BeginInvoke((MethodInvoker)delegate { if (row < G.Rows.Count) G.CurrentCell = G[col, row]; });
+            BeginInvoke((MethodInvoker)delegate
+            {
+                if (m_EditRow == null || m_EditRow.R.Index != row || (G.CurrentCell != null && G.CurrentCell.RowIndex == row)) return;
+                if (!ValidateRow() && row < G.Rows.Count) G.CurrentCell = G[col, row];
+            });
         }
 
         /// <summary>The first change in a row: it is validated (UpdatingRecord/AddingRecord) when left.</summary>
@@ -849,7 +856,12 @@ namespace Janus.Windows.GridEX
             GridEXColumn col = OwningColumn == null ? null : OwningColumn.Tag as GridEXColumn;
             object value;
             if (dgv != null && col != null && dgv.Owner.TryParse(this, col, formattedValue, out value)) return value;
-            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            value = base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            // Mono keeps the typed text; it becomes the column's value type here (empty: no value).
+            string text = value as string;
+            Type type = OwningColumn == null ? null : OwningColumn.ValueType;
+            if (text == null || type == null || type == typeof(string) || type == typeof(object)) return value;
+            return text.Trim().Length == 0 ? DBNull.Value : (object)TypeDescriptor.GetConverter(type).ConvertFromString(null, CultureInfo.CurrentCulture, text);
         }
     }
 

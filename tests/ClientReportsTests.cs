@@ -1,0 +1,181 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Jaldeto.Common;
+using Jaldeto.Facade;
+using Jaldeto.Facade.Calculation;
+using Jaldeto.Quality;
+using Jaldeto.Reports;
+using Jaldeto.WipClient;
+using Janus.Windows.GridEX;
+using Janus.Windows.UI.Tab;
+using Xunit;
+using Client = Jaldeto.WipClient.WipClient;
+using Settings = Jaldeto.WipClient.Properties.Settings;
+
+namespace Jaldeto.Tests
+{
+    [Collection("Demo document")]
+    public class ClientReportsTests
+    {
+        private static readonly DateTime First = new DateTime(2024, 3, 4);
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // The demo document opened in the client's application object (licensed in memory).
+        private static PlantDocument Open()
+        {
+            PlantDocument doc = new PlantDocumentSystem(FacadeTests.Licensed()).LoadPlantDocument(FacadeTests.DemoPlant);
+            if (Client.Current == null)
+                typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic)
+                    .SetValue(null, Activator.CreateInstance(typeof(Client), Private, null, new object[] { new string[0] }, null));
+            typeof(Client).GetField("document", Private).SetValue(Client.Current, doc);
+            return doc;
+        }
+
+        // A report pack of one day with a manual waste total for the oven line, saved into the document.
+        private static void Pack(PlantDocument doc)
+        {
+            doc.ReportPackData = new ReportPackData();
+            var pack = doc.ReportPackData.ReportPack.AddReportPackRow(1, First, First.AddDays(1), "Day");
+            doc.ReportPackData.UserInput.AddUserInputRow(pack, "Mwastetot", doc.PlantOvenLines[0].ComponentId, First, 290, 3)["RecDate"] = DBNull.Value;
+            new PlantDocumentSystem(Permissions.Current).SavePlantDocument(doc);
+        }
+
+        private static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, Private).GetValue(o); }
+
+        private static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Private).Invoke(o, args); }
+
+        private static LineUserInput Line(ReportingPackageForm form) { return (LineUserInput)F<UITab>(form, "tabStrip").TabPages[1].Controls[0]; }
+
+        [Fact]
+        public void ReportPackageIsExportedAndImportedBack()
+        {
+            PlantDocument doc = Open();
+            string file = Path.Combine(TestEnv.NewTempDir(), "pack.brpz");
+            using (var form = new ReportingPackageForm())
+            {
+                F<DateTimePicker>(form, "dtpFirst").Value = First;
+                F<DateTimePicker>(form, "dtpLast").Value = First.AddDays(2);
+                Line(form).ApplyDefaults(doc, new Period(First, First.AddDays(3)));
+                Assert.True((bool)Call(form, "ValidateAll") && (bool)Call(form, "Apply"));
+            }
+            new ReportPackageSystem().SaveAsReportPackage(doc, file); // the export of the chosen file
+
+            var back = new PlantDocument();
+            using (var stream = new GZipStream(File.OpenRead(file), CompressionMode.Decompress))
+                back.ReadXml(stream);
+            var pack = back.ReportPackData.ReportPack.Single();
+            Assert.Equal(new[] { First, First.AddDays(3) }, new[] { pack.FirstDate, pack.LastDate });
+            Assert.Equal(862.6, pack.GetUserInputRows().Single(r => r.ParamKey == "Mwastetot").NumValue, 6);
+            Assert.Equal(3 * 144 * 13, back.RecValue.Count);
+            new ReportPackageSystem().ImportReportPackage(file); // the file source keeps no new plant
+        }
+
+        [Fact]
+        public void PackageIsValidatedBeforeSave()
+        {
+            PlantDocument doc = Open();
+            ReportPackData before = doc.ReportPackData;
+            using (var form = new ReportingPackageForm())
+            {
+                GridEXRow row = F<GridEX>(Line(form), "gridAdj").AddItem();
+                row.Cells["RecDate"].Value = First;
+                row.Cells["RecTime"].Value = "10:00";
+                row.Cells["TargetValue"].Value = 0.0;
+                row.Cells["ActualValue"].Value = 5.5;
+                Call(form, "btnSave_Click", null, EventArgs.Empty);
+                Assert.Same(before, doc.ReportPackData);
+
+                row.Cells["TargetValue"].Value = 5.0;
+                Call(form, "btnSave_Click", null, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Equal(new[] { "O2target 5", "O2actual 5.5" }, doc.ReportPackData.UserInput
+                .Where(r => !r.IsRecDateNull() && r.RecDate == First.AddHours(10)).Select(r => r.ParamKey + " " + r.NumValue));
+        }
+
+        [Fact]
+        public void ReportIsWrittenFromATemplate()
+        {
+            Pack(Open());
+            string template = TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"), file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
+            using (var form = new ReportBuilderForm())
+            {
+                F<ComboBox>(form, "cboTemplate").Text = template;
+                form.WriteReport(file);
+            }
+            string text = File.ReadAllText(file);
+            Assert.Contains("Period: 04.03.2024 00:00 - 04.03.2024 23:59", text);
+            Assert.Contains("Waste: 290±1% t", text);
+            Assert.Equal(template, Settings.Default.MruRepors.Files[0]);
+        }
+
+        [Fact]
+        public void ReportingPeriodMustLieInTheManualInputPeriod()
+        {
+            Pack(Open());
+            using (var form = new ReportBuilderForm())
+            {
+                F<DateTimePicker>(form, "dtpLast").Value = First.AddDays(1);
+                Assert.Throws<ArgumentException>(() => form.WriteReport(Path.Combine(TestEnv.NewTempDir(), "report.pdf")));
+            }
+        }
+
+        [Fact]
+        public void ReferenceSystemIsLoadedRecalculatedAndCompared()
+        {
+            PlantDocument doc = Open();
+            Pack(doc);
+            string param = TestEnv.Bin(@"Templates\Parameter.xls"), file = Path.Combine(TestEnv.NewTempDir(), "demo.brefsys");
+            ReportData data = new ReportCalculator2012(doc, new ManualInput(doc, doc.ReportPackData.ReportPack[0]), false, true)
+                .CalculateReport(ReportingStep.Days, new Period(First, First.AddDays(1)), false);
+            new ReferenceSystem(doc, param, data).Save(file, param);
+
+            SynchronizationContext saved = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                using (var form = new ReferenceSystemForm())
+                {
+                    form.Show();
+                    F<TextBox>(form, "txtRefSystemFile").Text = file; // loads in the background
+                    Wait(form);
+                    Assert.Equal("Days", F<ComboBox>(form, "cboReportingSteps").Text);
+                    Assert.Equal(6, F<ComboBox>(form, "cboReportingSteps").Items.Count);
+                    Call(form, "btnCalcReportData_Click", null, EventArgs.Empty);
+                    Wait(form);
+                    GridEXRow co2 = F<GridEX>(form, "grid").GetRows().Single(r => (string)r.Cells["Key"].Value == "CO2tot");
+                    Assert.Equal(data.Plant.Common.FindByKey("CO2tot").AVG, (double)co2.Cells["AVG_B"].Value, 6);
+                    Assert.Equal(0.0, (double)co2.Cells["AVG_Delta"].Value, 6);
+                    form.Close();
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(saved);
+            }
+        }
+
+        // Runs the form's messages until its background operation is done (at most a minute); error boxes are closed.
+        private static void Wait(Form form)
+        {
+            var worker = F<BackgroundWorker>(form, "bgWorker");
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                timer.Start();
+                for (int i = 0; i < 6000 && (worker.IsBusy || F<Control>(form, "btnClose").Text != "Close"); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+            Assert.False(worker.IsBusy);
+        }
+    }
+}
