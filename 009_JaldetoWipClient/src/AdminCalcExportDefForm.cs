@@ -121,8 +121,8 @@ namespace Jaldeto.WipClient {
       // Was the procody changed?
       if (e.Column.Key == "ExportDefType") {
 
-        // The cell text is probably already changed...
-        string procClass = row.Cells[e.Column].Text;
+        // The cell value is the key; its text is the processor's display name.
+        string procClass = row.Cells[e.Column].Value as string;
 
         // Check if the proc type is known.
         if (m_Procs.ContainsKey(procClass)) {

@@ -6,7 +6,7 @@ using Janus.Windows.GridEX;
 
 using Jaldeto.Common;
 using Jaldeto.Common.Threading;
-using Jaldeto.Common.PermissionData;
+using static Jaldeto.Common.PermissionData;
 
 using Jaldeto.Facade;
 
@@ -35,9 +35,8 @@ namespace Jaldeto.WipClient
 			// cancel unaccepted changes
 			if (DialogResult != DialogResult.OK)
 			{
-				// Any close without an OK result, whether by Cancel, the window close box or a
-				// failed save, reloads the stored permissions and drops every edit made in this
-				// dialog.
+				// Any close without an OK result, whether by Cancel or the window close box,
+				// reloads the stored permissions and drops every edit made in this dialog.
 				RejectChanges();
 			}
 
@@ -840,7 +839,7 @@ namespace Jaldeto.WipClient
 			// btnOK
 			// 
 			this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None; // a failed save keeps the dialog open
 			this.btnOK.Location = new System.Drawing.Point(304, 351);
 			this.btnOK.Name = "btnOK";
 			this.btnOK.Size = new System.Drawing.Size(75, 23);
@@ -851,7 +850,7 @@ namespace Jaldeto.WipClient
 			// btnLicense
 			// 
 			this.btnLicense.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.btnLicense.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.btnLicense.DialogResult = System.Windows.Forms.DialogResult.None; // the licence dialog keeps this one open
 			this.btnLicense.Location = new System.Drawing.Point(10, 351);
 			this.btnLicense.Name = "btnLicense";
 			this.btnLicense.Size = new System.Drawing.Size(75, 23);

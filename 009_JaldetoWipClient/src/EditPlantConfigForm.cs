@@ -373,7 +373,9 @@ namespace Jaldeto.WipClient
             if (HasErrors(child))
                return true;
          }
-         if (!string.IsNullOrEmpty(error.GetError(ctl)))
+         // Errors are set on edit boxes only; under Mono asking about any other control adds an
+         // icon window to its parent, so the walk would never end.
+         if (ctl is EditBox && !string.IsNullOrEmpty(error.GetError(ctl)))
             return true;
          return false;
       }

@@ -86,6 +86,8 @@ namespace Jaldeto.WipClient
 
 			m_App.DocumentChanged += new EventHandler(App_DocumentChanged);
 			m_App.DocumentChanging += new EventHandler(App_DocumentChanging);
+			// The plant name is a property, so a renaming comes with PlantConfigChanged.
+			m_App.PlantConfigChanged += (s, e) => SetWindowTitle();
 
 			// UpdateCommands runs on every idle, after the message queue empties, so command
 			// states track the rights and document without explicit refresh calls.

@@ -129,6 +129,13 @@ namespace Jaldeto.WipClient
 			ShowStatus(string.Empty, 0);
 		}
 
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			// Again after the form was scaled to its font, which moved the buttons.
+			ArrangeButtons();
+		}
+
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			// Closing by the window's close box rejects the changes like Cancel.

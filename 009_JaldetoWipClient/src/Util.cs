@@ -1,4 +1,6 @@
+using System;
 using System.Configuration;
+using System.Drawing;
 using System.Linq;
 using Janus.Windows.GridEX;
 
@@ -23,6 +25,20 @@ namespace Jaldeto.WipClient
 		/// </summary>
 		public static void LocalizeGrid(GridEX grid)
 		{
+		}
+
+		/// <summary>
+		/// Name of a colour: the known colour of the same value, else its RGB values.
+		/// </summary>
+		public static string GetColorName(Color color)
+		{
+			foreach (KnownColor known in Enum.GetValues(typeof(KnownColor)))
+			{
+				Color c = Color.FromKnownColor(known);
+				if (!c.IsSystemColor && c.ToArgb() == color.ToArgb())
+					return c.Name;
+			}
+			return string.Format("{0}, {1}, {2}", color.R, color.G, color.B);
 		}
 
 		/// <summary>

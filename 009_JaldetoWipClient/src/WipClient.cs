@@ -973,6 +973,8 @@ namespace Jaldeto.WipClient {
 		/// </summary>
 		/// <returns></returns>
 		internal bool CloseDocument() {
+			// The document's settings (chart configuration) are saved as on open and exit.
+			SaveDocumentSettings();
 			Document = null;
 
 			return true;

@@ -23,6 +23,8 @@ namespace Obrotro.Controls
 		protected override void OnContextMenuStripChanged(System.EventArgs e)
 		{
 			m_Output.ContextMenuStrip = ContextMenuStrip;
+			// Mono's text box has an edit menu of its own, which would be shown instead.
+			m_Output.ContextMenu = null;
 			base.OnContextMenuStripChanged(e);
 		}
 

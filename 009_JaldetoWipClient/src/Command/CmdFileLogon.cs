@@ -35,7 +35,7 @@ namespace Jaldeto.WipClient.Command
                 if (app.Perms.IsPostExpiration())
                 {
                     WipClient.ShowWarning(
-                        String.Format(StringResources.MsgAppPostExpiration, app.Perms.ExpirationDate.ToShortDateString(), 3),
+                        String.Format(StringResources.MsgAppPostExpiration, (DateTime.Now - app.Perms.ExpirationDate).Days), // the text asks for days
                         HelpId.NoHelpAvailiable
                         );
                 }

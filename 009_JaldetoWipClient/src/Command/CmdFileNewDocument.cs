@@ -15,8 +15,8 @@ namespace Jaldeto.WipClient.Command
 
         public override bool CanExecute(object param)
         {
-            // Creating documents is blocked in the demo version.
-            return app.Perms.CreateReports && !app.Perms.IsDemoVersion;
+            // Creating documents is blocked in the demo version; the facade needs the create right.
+            return app.Perms.CreatePlantDocs && !app.Perms.IsDemoVersion;
         }
 
         public override bool IsVisible()

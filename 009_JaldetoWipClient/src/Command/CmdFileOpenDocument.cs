@@ -39,7 +39,7 @@ namespace Jaldeto.WipClient.Command
                         app.Document = pds.LoadPlantDocument(f.PlantGuid);
                         if (f.OpenAsDefault)
                         {
-                            // The default plant is only set in memory here and is not saved.
+                            // The default plant is set here and saved with the config at exit.
                             Common.JaldetoConfig.System.PlantGuid = f.PlantGuid;
                         }
                     }

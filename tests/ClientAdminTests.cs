@@ -1,0 +1,340 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Jaldeto.Common;
+using Jaldeto.Facade;
+using Jaldeto.WipClient;
+using Jaldeto.WipClient.Command;
+using Janus.Windows.EditControls;
+using Janus.Windows.GridEX;
+using Janus.Windows.UI.Tab;
+using Xunit;
+using Client = Jaldeto.WipClient.WipClient;
+
+namespace Jaldeto.Tests
+{
+    // The jobs of logon, plant documents, configuration and administration, from the client's commands.
+    [Collection("Demo document")]
+    public class ClientAdminTests
+    {
+        private static Client s_Client;
+
+        // The client with its main window (not shown), a licensed in-memory state and, if asked, the demo document.
+        private static Client App(bool withDocument)
+        {
+            if (s_Client == null)
+                s_Client = NewClient();
+            typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, s_Client);
+            FacadeTests.Licensed();
+            s_Client.Calculator.CalcInterval = CalcInterval.Day; // no calculation when the document is set
+            s_Client.Document = withDocument ? new PlantDocumentSystem().LoadPlantDocument(FacadeTests.DemoPlant) : null;
+            return s_Client;
+        }
+
+        private static Client NewClient()
+        {
+            var client = (Client)Activator.CreateInstance(typeof(Client), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { new string[0] }, null);
+            typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, client);
+            ((ApplicationContext)client).MainForm = new MainForm();
+            return client;
+        }
+
+        private static object F(object o, string name)
+        {
+            for (Type t = o.GetType(); ; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                    return f.GetValue(o);
+            }
+        }
+
+        private static void Click(object o, string button) { ((Button)F(o, button)).PerformClick(); }
+
+        // Runs the action; each dialog it shows is handed to the next step, which closes it. A failing step or an
+        // unexpected or lingering dialog closes the dialog and fails the test.
+        private static void Dialogs(Action action, params Action<Form>[] steps)
+        {
+            int next = 0, ticks = 0;
+            Form last = null;
+            Exception error = null;
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    if (top == null || top == last && ++ticks < 100)
+                        return;
+                    last = top;
+                    ticks = 0;
+                    Action<Form> step = error == null && next < steps.Length ? steps[next++] : null;
+                    // From the dialog's message loop: a Mono timer does not tick while its own handler runs.
+                    top.BeginInvoke((MethodInvoker)delegate
+                    {
+                        try
+                        {
+                            if (step == null)
+                                throw error ?? new Exception("Dialog not handled: " + top.Text);
+                            step(top);
+                        }
+                        catch (Exception ex)
+                        {
+                            error = error ?? ex;
+                            top.Close();
+                        }
+                    });
+                };
+                timer.Start();
+                action();
+            }
+            if (error != null)
+                throw new Exception("In a dialog: " + error.Message, error);
+            Assert.Equal(steps.Length, next);
+        }
+
+        private static Action<Form> Message(string text, DialogResult answer = DialogResult.OK)
+        {
+            return box => { Assert.Equal(text, ((AppMessageBox)box).Message); box.DialogResult = answer; };
+        }
+
+        [Fact]
+        public void LogonIsRefusedWhenExpired()
+        {
+            App(false);
+            Permissions.Current = new Permissions(); // no licence: expired
+
+            Dialogs(() => new CmdFileLogon().Execute(), Message("The license of Jaldeto Core has expired."));
+            Assert.False(Permissions.Current.IsLoggedOn);
+        }
+
+        [Fact]
+        public void LogonLoadsTheDemoDocumentAndLogoffClosesIt()
+        {
+            Client app = App(false);
+            app.Perms.Logoff();
+
+            Dialogs(() => new CmdFileLogon().Execute(),
+                logon => { ((TextBox)F(logon, "txtLogin")).Text = "tester"; ((TextBox)F(logon, "txtPassword")).Text = "wrong"; ((Button)logon.AcceptButton).PerformClick(); },
+                Message("Logon failed: unknown login name or wrong password."),
+                logon => { ((TextBox)F(logon, "txtPassword")).Text = ""; ((Button)logon.AcceptButton).PerformClick(); });
+            Assert.Equal(FacadeTests.DemoPlant, app.Document.Key);
+
+            new CmdFileLogoff().Execute();
+            Assert.Null(app.Document);
+            Assert.False(app.Perms.IsLoggedOn);
+        }
+
+        [Fact]
+        public void OpenedPlantBecomesTheDefault()
+        {
+            Client app = App(false);
+            try
+            {
+                Dialogs(() => new CmdFileOpenDocument().Execute(null), open => { ((CheckBox)F(open, "chkDefault")).Checked = true; ((Button)open.AcceptButton).PerformClick(); });
+                Assert.Equal(FacadeTests.DemoPlant, app.Document.Key);
+                Assert.Equal(FacadeTests.DemoPlant, JaldetoConfig.System.PlantGuid);
+            }
+            finally
+            {
+                JaldetoConfig.System.PlantGuid = Guid.Empty;
+            }
+        }
+
+        [Fact]
+        public void NewPlantDocumentNeedsTheCreateRightAndADatabase()
+        {
+            Client app = App(false);
+            var cmd = new CmdFileNewDocument();
+            Assert.False(cmd.CanExecute(null)); // demo version
+            app.Perms.Plant.IsDemo = false;
+            Assert.True(cmd.CanExecute(null));
+
+            // Without a database the connection check stops it.
+            Dialogs(() => cmd.Execute(null), box => { Assert.StartsWith("Database connection test failed.", ((AppMessageBox)box).Message); box.Close(); });
+            Assert.Null(app.Document);
+
+            app.Perms.Data.Permission.FindByGroupIdTask(1, "createPlantDocs").Granted = false;
+            app.Perms.ApplyPermissions();
+            Assert.True(app.Perms.CreateReports);
+            Assert.False(cmd.CanExecute(null));
+        }
+
+        [Fact]
+        public void TemplateIsLoadedAndSavedOnlyOutsideTheDemo()
+        {
+            Client app = App(false);
+            string template = Path.Combine(TestEnv.NewTempDir(), "plant.bmat");
+            File.Copy(TestEnv.Bin(@"Testdata/demo.dat"), template);
+
+            Dialogs(() => CmdBase.ExecuteFromKey("FileLoadTemplate", null), open =>
+            {
+                object dialog = F(open, "owner");
+                ((Control)F(dialog, "fileNameComboBox")).Text = template;
+                Click(dialog, "openSaveButton");
+            });
+            Assert.Equal("Demo plant", app.Document.PlantName);
+            Assert.False(CmdBase.GetFromKey("FileSaveTemplate").CanExecute(null));
+            app.Perms.Plant.IsDemo = false;
+            Assert.True(CmdBase.GetFromKey("FileSaveTemplate").CanExecute(null));
+        }
+
+        [Fact]
+        public void ExitClosesTheMainWindow()
+        {
+            App(false);
+            Client app = NewClient(); // a main window of its own
+            app.MainForm.Show();
+            new CmdFileExit().Execute(null);
+            Assert.True(app.MainForm.IsDisposed);
+        }
+
+        [Fact]
+        public void PlantConfigRefusesAnEmptyNameAndSavesARenaming()
+        {
+            Client app = App(true);
+
+            Dialogs(() => new CmdEditPlantConfig().Execute(null), config =>
+            {
+                var name = (TextBox)F(config, "txtName");
+                name.Text = "";
+                Click(config, "btnOK");
+                Assert.True(config.Visible);
+                Assert.NotEmpty(((ErrorProvider)F(config, "error")).GetError(name));
+                name.Text = "Renamed plant";
+                Click(config, "btnOK");
+            });
+            Assert.Equal("Renamed plant", app.Document.PlantName);
+            Assert.False(app.Document.HasChanges());
+            Assert.Contains("Renamed plant", app.MainForm.Text);
+        }
+
+        [Fact]
+        public void PlantConfigClosedWithoutOkRejectsItsChanges()
+        {
+            Client app = App(true);
+
+            Dialogs(() => new CmdEditPlantConfig().Execute(null), config => { Click(config, "btnAddLine"); config.Close(); });
+            Assert.Single(app.Document.PlantOvenLines);
+            Assert.False(app.Document.HasChanges());
+        }
+
+        [Fact]
+        public void OptionsAreWrittenToTheSettings()
+        {
+            App(false);
+            var settings = Jaldeto.WipClient.Properties.Settings.Default;
+            int interval = settings.ImportTimerInterval;
+            try
+            {
+                Dialogs(() => new CmdExtrasOptions().Execute(null), options =>
+                {
+                    Assert.False(((Control)F(options, "txtConnection")).Enabled); // the demo version has no database
+                    ((NumericUpDown)F(options, "numImport")).Value = 25;
+                    ((Button)options.AcceptButton).PerformClick();
+                });
+                Assert.Equal(25000, settings.ImportTimerInterval);
+            }
+            finally
+            {
+                settings.ImportTimerInterval = interval;
+            }
+        }
+
+        [Fact]
+        public void ChangeLogIsDeletedFromAChosenDay()
+        {
+            App(true);
+
+            Dialogs(() => new CmdExtrasChangeLog().Execute(null),
+                log => { Assert.True(((Control)F(log, "btnDelete")).Enabled); Click(log, "btnDelete"); },
+                delete => ((Button)delete.AcceptButton).PerformClick(),
+                log => log.Close());
+        }
+
+        [Fact]
+        public void ExportDefinitionDescriptionIsEditedAndSaved()
+        {
+            Client app = App(true);
+            app.Document.ExportDefinition.Rows.Add(null, "", "Daily", "");
+            app.Document.ExportDefinition.AcceptChanges();
+
+            Dialogs(() => new CmdExtrasAdminCalcExportDef().Execute(null),
+                admin =>
+                {
+                    var grid = (GridEX)F(admin, "grid");
+                    admin.GetType().GetMethod("grid_ColumnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(admin, new object[] { grid, new ColumnActionEventArgs(grid.RootTable.Columns["Description"]) });
+                    Assert.True(((PlantDocumentFormBase)admin).ApplyChanges());
+                    admin.DialogResult = DialogResult.OK;
+                },
+                text => { ((TextBox)F(text, "textBox")).Text = "line one\r\nline two"; ((EditMultiLineForm)text).DialogResult = DialogResult.OK; });
+            Assert.Equal("line one\r\nline two", app.Document.ExportDefinition.Single()["Description"]);
+            Assert.False(app.Document.HasChanges());
+        }
+
+        [Fact]
+        public void OpenPlantDocumentIsNotOfferedForRemoval()
+        {
+            App(true);
+
+            Dialogs(() => new CmdExtrasAdminPlantDocs().Execute(null), admin =>
+            {
+                ((GridEX)F(admin, "docGrid")).GetRows().Single().CheckState = RowCheckState.Checked;
+                admin.GetType().GetMethod("DocumentSelectionChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(admin, null);
+                Assert.False(((Control)F(admin, "btnDelDoc")).Enabled);
+                Click(admin, "btnDelRecValues");
+                admin.Close();
+            }, Message("Do you really want to remove the marked recorded values?", DialogResult.No));
+        }
+
+        [Fact]
+        public void DeletedUserIsNotOfferedAndCannotLogOn()
+        {
+            Client app = App(false);
+            PermissionData.UserRow old = app.Perms.Data.User.NewUserRow();
+            old.UserGuid = Guid.NewGuid();
+            old.LoginName = "old";
+            app.Perms.Data.User.AddUserRow(old);
+
+            Dialogs(() => new CmdExtrasAdminUser().Execute(null),
+                admin =>
+                {
+                    Assert.False(((UITabPage)F(admin, "m_GroupTab")).TabVisible); // no master dongle
+                    var users = (UIComboBox)F(admin, "cbUser");
+                    users.SelectedValue = old.UserGuid;
+                    Click(admin, "btnDelUser");
+                    Assert.Equal(new[] { "tester" }, users.Items.Select(i => i.Text));
+                    Click(admin, "btnAddUser");
+                },
+                user => { ((TextBox)F(user, "txtLogin")).Text = "TESTER"; ((Button)user.AcceptButton).PerformClick(); },
+                Message("The login name 'TESTER' is already used."),
+                user => { ((TextBox)F(user, "txtLogin")).Text = "new"; ((Button)user.AcceptButton).PerformClick(); },
+                admin => admin.DialogResult = DialogResult.OK); // as after saving (the in-memory state has no file)
+            Assert.False(app.Perms.Logon("old", "", false));
+            Assert.True(app.Perms.Logon("new", "", false));
+        }
+
+        [Fact]
+        public void AboutShowsTheLicence()
+        {
+            App(false);
+            Dialogs(() => new CmdHelpAbout().Execute(null), about =>
+            {
+                Assert.Contains("Expiration date: none", about.Controls.OfType<Label>().Single().Text);
+                about.Close();
+            });
+        }
+
+        [Fact]
+        public void ClearOutputEmptiesTheTraceView()
+        {
+            Client app = App(false);
+            Trace.WriteLine("some output");
+            new CmdTraceViewClear().Execute(null);
+            Assert.Equal("", app.MainForm.TraceView.Controls[0].Text);
+        }
+    }
+}
