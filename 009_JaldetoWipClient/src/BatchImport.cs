@@ -34,6 +34,8 @@ namespace Jaldeto.WipClient
             this.ps = app.PlantDocSystem;
             this.ps.LoadProtocols(app.Document);
             this.Reset();
+            // The processor is bound to the document it was made for; a document change drops it.
+            app.DocumentChanged += (s, e) => this.Reset();
         }
 
         /// <summary>
@@ -142,7 +144,7 @@ namespace Jaldeto.WipClient
 
             if (importDef == null)
             {
-                throw new InvalidOperationException(String.Format(StrRes.ExNoImpRefRecord, JaldetoConfig.System.ImportDefId));
+                throw new InvalidOperationException(String.Format(StrRes.ExNoImpRefRecord, "ImportDefId", JaldetoConfig.System.ImportDefId, "JaldetoConfig.xml"));
             }
 
             ModuleManager mm = new ModuleManager();
@@ -206,11 +208,11 @@ namespace Jaldeto.WipClient
 
                     if (warningRecs > 0)
                     {
-                        this.ShowMessage(MessageType.Info, StrRes.ImpRecsFromFileWithWarmings, importRes.RecordsImported, fileName, warningRecs);
+                        this.ShowMessage(MessageType.Info, StrRes.ImpRecsFromFileWithWarmings, fileName, importRes.RecordsImported, warningRecs);
                     }
                     else
                     {
-                        this.ShowMessage(MessageType.Info, StrRes.ImpRecsFromFile, importRes.RecordsImported, fileName);
+                        this.ShowMessage(MessageType.Info, StrRes.ImpRecsFromFile, fileName, importRes.RecordsImported);
                     }
 
                     this.AddImportProtocol(StrRes.Imported, importRes, logEntry);
@@ -221,7 +223,7 @@ namespace Jaldeto.WipClient
                 else
                 {
                     this.ShowMessage(MessageType.Error, StrRes.MsgImportErrors,
-                        totalErrors, warningRecs, fileName, JaldetoConfig.DataService.DataFileErrorPath);
+                        JaldetoConfig.DataService.DataFileErrorPath);
                     this.MoveToErrorDir(filePath);
                     this.AddImportProtocol(StrRes.ImportError, importRes, logEntry);
                 }
@@ -232,7 +234,7 @@ namespace Jaldeto.WipClient
                 // so the next run does not retry it endlessly. No protocol row is written in this
                 // case.
                 this.ShowMessage(MessageType.Error, StrRes.ExImportFile,
-                    filePath, JaldetoConfig.DataService.DataFileErrorPath, ex.ToString());
+                    filePath, ex.ToString());
                 this.MoveToErrorDir(filePath);
             }
             finally
@@ -408,7 +410,7 @@ namespace Jaldeto.WipClient
             }
             catch (Exception ex)
             {
-                this.ShowMessage(MessageType.Error, StrRes.ExMoveToBckFolder, Path.GetFileName(fileName), ex.ToString());
+                this.ShowMessage(MessageType.Error, StrRes.ExMoveToErrFolder, Path.GetFileName(fileName), ex.ToString());
             }
         }
 
@@ -437,9 +439,9 @@ namespace Jaldeto.WipClient
                     return true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                this.ShowMessage(MessageType.Warning, StrRes.CantOpenFile, Path.GetFileName(path));
+                this.ShowMessage(MessageType.Warning, StrRes.CantOpenFile, Path.GetFileName(path), ex.Message);
                 return false;
             }
         }

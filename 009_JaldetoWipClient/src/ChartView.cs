@@ -173,11 +173,10 @@ namespace Jaldeto.WipClient
         return lines;
       }
 
-      foreach(ChartConfigData.SelectedLinesRow selLine in m_App.Document.ChartConfigData.SelectedLines.Select())
+      // SelectedLines holds the lines unchecked in the status view, so the chart shows the others.
+      foreach(OvenLine line in m_App.Document.PlantOvenLines)
       {
-        OvenLine line = m_App.Document.PlantOvenLines.FindByKey(selLine.LineKey);
-
-        if(line != null)
+        if(m_App.Document.ChartConfigData.SelectedLines.FindByLineKey(line.Key) == null)
         {
           lines.Add(line);
         }

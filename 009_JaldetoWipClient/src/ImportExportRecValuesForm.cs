@@ -176,7 +176,7 @@ namespace Jaldeto.WipClient
 			
 			if (!(m_cboImportDef.SelectedValue is int))
 			{
-				WipClient.ShowWarning("No import definition selected!");
+				WipClient.ShowWarning("No import definition selected!", HelpId.NoHelpAvailiable, this);
 				return false;
 			}
 			
@@ -190,7 +190,7 @@ namespace Jaldeto.WipClient
 			IImport importProcessor = GetImportProcessor(rowImportDef);
 			if (importProcessor == null)
 			{
-				WipClient.ShowWarning("Can't create import processor!");
+				WipClient.ShowWarning("Can't create import processor!", HelpId.NoHelpAvailiable, this);
 				return false;
 			}
 		
@@ -223,7 +223,7 @@ namespace Jaldeto.WipClient
 					//stop importing of data if we are in demo mode 
 					if (WipClient.Current.Perms.IsDemoVersion)
 					{
-						WipClient.ShowWarning("Not supported in demo version!");
+						WipClient.ShowWarning("Not supported in demo version!", HelpId.NoHelpAvailiable, this);
 						return false;
 					}
 					
@@ -354,7 +354,7 @@ namespace Jaldeto.WipClient
 				sb.Append("The import has been canceled. No data have been imported.");
 
 				string msg = msgNext + Environment.NewLine + sb.ToString();
-				WipClient.ShowError(msg);
+				WipClient.ShowError(msg, HelpId.NoHelpAvailiable, this);
 				return false;
 			}
 			else
@@ -366,7 +366,7 @@ namespace Jaldeto.WipClient
 				sb.Append("The import has been canceled. No data have been imported.");
 
 				string msg = msgNext + Environment.NewLine + sb.ToString();
-				WipClient.ShowError(msg);
+				WipClient.ShowError(msg, HelpId.NoHelpAvailiable, this);
 				return false;
 			}
 		}
@@ -396,7 +396,7 @@ namespace Jaldeto.WipClient
 
 			if (string.IsNullOrEmpty(sourceFile))
 			{
-				WipClient.ShowWarning("An import source must be selected!");
+				WipClient.ShowWarning("An import source must be selected!", HelpId.NoHelpAvailiable, this);
 				return false;
 			}
 
@@ -406,7 +406,7 @@ namespace Jaldeto.WipClient
 			{
 				if (!Obrotro.Framework.FileSystem.CheckReadAccess(sourceFile))
 				{
-					WipClient.ShowWarning("Can't read the import file!\r\nPlease check if the file is opened by another application of process.");
+					WipClient.ShowWarning("Can't read the import file!\r\nPlease check if the file is opened by another application of process.", HelpId.NoHelpAvailiable, this);
 					return false;
 				}
 			}

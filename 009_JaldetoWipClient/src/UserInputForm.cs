@@ -330,7 +330,7 @@ namespace Jaldeto.WipClient
 			{
 				if (!(row.Cells["RecDate"].Value is DateTime))
 				{
-					WipClient.ShowError(Properties.StringResources.MsgInvRecDate, HelpId.NoHelpAvailiable);
+					WipClient.ShowError(string.Format(Properties.StringResources.MsgInvRecDate, row.Cells["RecDate"].Value), HelpId.NoHelpAvailiable);
 
 					e.Cancel = true;
 					return;
@@ -340,7 +340,7 @@ namespace Jaldeto.WipClient
 				// Only the lower bound is checked, so a date after the end date is still accepted.
 				if (dt < dtpStartDate.Value)
 				{
-					WipClient.ShowError(string.Format(Properties.StringResources.MsgDateNotInRange, dtpStartDate.Value), HelpId.NoHelpAvailiable);
+					WipClient.ShowError(string.Format(Properties.StringResources.MsgDateNotInRange, dtpStartDate.Value, dtpEndDate.Value, dt), HelpId.NoHelpAvailiable);
 
 					e.Cancel = true;
 					return;
@@ -348,7 +348,7 @@ namespace Jaldeto.WipClient
 
 				if (!IsUniqueDate(dt))
 				{
-					WipClient.ShowError(Properties.StringResources.MsgDateExists, HelpId.NoHelpAvailiable);
+					WipClient.ShowError(string.Format(Properties.StringResources.MsgDateExists, dt), HelpId.NoHelpAvailiable);
 
 					e.Cancel = true;
 					return;

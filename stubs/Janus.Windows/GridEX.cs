@@ -10,7 +10,7 @@
 //   DataMember  bound field or property (default: Key)
 //   Width       in pixels (default: 100)
 //   EditType    an EditType name: TextBox (default), NoEdit (read-only), CheckBox, DropDownList or Combo
-//               (combo of the column's ValueList), CalendarCombo (date typed as text), Custom (a double
+//               (combo of the column's ValueList), CalendarCombo (date typed as text, DateTime cells), Custom (a double
 //               click raises InitCustomEdit/EndCustomEdit)
 //   DataType    System type of the cell values in unbound grids, e.g. Double, DateTime, String (default: none)
 //   Flags       comma list: Hidden; Selector (check box showing the row's CheckState, a click raises
@@ -803,7 +803,7 @@ namespace Janus.Windows.GridEX
                 Col = new DataGridViewTextBoxColumn { CellTemplate = new TextCell() };
             Col.Name = Col.HeaderText = key;
             Col.DataPropertyName = Selector ? "" : key;
-            Col.ValueType = dataType;
+            Col.ValueType = dataType ?? (editType == EditType.CalendarCombo ? typeof(DateTime) : null);
             Col.Tag = this;
             Col.Visible = !flags.Contains(",Hidden,");
             if (Button) Col.DefaultCellStyle.Padding = new Padding(0, 0, 18, 0);
@@ -849,6 +849,10 @@ namespace Janus.Windows.GridEX
             GridEXColumn col = OwningColumn == null ? null : OwningColumn.Tag as GridEXColumn;
             object value;
             if (dgv != null && col != null && dgv.Owner.TryParse(this, col, formattedValue, out value)) return value;
+            // Mono's cells do not take their column's value type, so typed text is converted here.
+            Type type = OwningColumn == null ? null : OwningColumn.ValueType;
+            if (type != null && type != typeof(string) && type != typeof(object) && formattedValue is string)
+                return ((string)formattedValue).Length == 0 ? DBNull.Value : Convert.ChangeType(formattedValue, type, CultureInfo.CurrentCulture);
             return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
     }

@@ -7,8 +7,8 @@ namespace Jaldeto.WipClient.Command
     {
         public override bool CanExecute(object param)
         {
-            // Either import right allows this export.
-            return  (app.Perms.ImportRecValues || app.Perms.ImportEditConfig) && (app.Document != null);
+            // Any export right allows this export; the exporters check their own right.
+            return  (app.Perms.ExportSimple || app.Perms.ExportDetailed || app.Perms.ExportEditConfig) && (app.Document != null);
         }
 
         public override void Execute(object param)
