@@ -258,6 +258,7 @@ namespace Jaldeto.Tests
         public void ExportDefinitionDescriptionIsEditedAndSaved()
         {
             Client app = App(true);
+            app.Document.ExportDefinition.Clear();
             app.Document.ExportDefinition.Rows.Add(null, "", "Daily", "");
             app.Document.ExportDefinition.AcceptChanges();
 
