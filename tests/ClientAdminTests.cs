@@ -42,17 +42,7 @@ namespace Jaldeto.Tests
             return client;
         }
 
-        private static object F(object o, string name)
-        {
-            for (Type t = o.GetType(); ; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                    return f.GetValue(o);
-            }
-        }
-
-        private static void Click(object o, string button) { ((Button)F(o, button)).PerformClick(); }
+        private static void Click(object o, string button) { (TestEnv.Field<Button>(o, button)).PerformClick(); }
 
         // Runs the action; each dialog it shows is handed to the next step, which closes it. A failing step or an
         // unexpected or lingering dialog closes the dialog and fails the test.
@@ -117,9 +107,9 @@ namespace Jaldeto.Tests
             app.Perms.Logoff();
 
             Dialogs(() => new CmdFileLogon().Execute(),
-                logon => { ((TextBox)F(logon, "txtLogin")).Text = "tester"; ((TextBox)F(logon, "txtPassword")).Text = "wrong"; ((Button)logon.AcceptButton).PerformClick(); },
+                logon => { (TestEnv.Field<TextBox>(logon, "txtLogin")).Text = "tester"; (TestEnv.Field<TextBox>(logon, "txtPassword")).Text = "wrong"; ((Button)logon.AcceptButton).PerformClick(); },
                 Message("Logon failed: unknown login name or wrong password."),
-                logon => { ((TextBox)F(logon, "txtPassword")).Text = ""; ((Button)logon.AcceptButton).PerformClick(); });
+                logon => { (TestEnv.Field<TextBox>(logon, "txtPassword")).Text = ""; ((Button)logon.AcceptButton).PerformClick(); });
             Assert.Equal(FacadeTests.DemoPlant, app.Document.Key);
 
             new CmdFileLogoff().Execute();
@@ -133,7 +123,7 @@ namespace Jaldeto.Tests
             Client app = App(false);
             try
             {
-                Dialogs(() => new CmdFileOpenDocument().Execute(null), open => { ((CheckBox)F(open, "chkDefault")).Checked = true; ((Button)open.AcceptButton).PerformClick(); });
+                Dialogs(() => new CmdFileOpenDocument().Execute(null), open => { (TestEnv.Field<CheckBox>(open, "chkDefault")).Checked = true; ((Button)open.AcceptButton).PerformClick(); });
                 Assert.Equal(FacadeTests.DemoPlant, app.Document.Key);
                 Assert.Equal(FacadeTests.DemoPlant, JaldetoConfig.System.PlantGuid);
             }
@@ -171,8 +161,8 @@ namespace Jaldeto.Tests
 
             Dialogs(() => CmdBase.ExecuteFromKey("FileLoadTemplate", null), open =>
             {
-                object dialog = F(open, "owner");
-                ((Control)F(dialog, "fileNameComboBox")).Text = template;
+                object dialog = TestEnv.Field<object>(open, "owner");
+                TestEnv.Field<Control>(dialog, "fileNameComboBox").Text = template;
                 Click(dialog, "openSaveButton");
             });
             Assert.Equal("Demo plant", app.Document.PlantName);
@@ -198,11 +188,11 @@ namespace Jaldeto.Tests
 
             Dialogs(() => new CmdEditPlantConfig().Execute(null), config =>
             {
-                var name = (TextBox)F(config, "txtName");
+                var name = TestEnv.Field<TextBox>(config, "txtName");
                 name.Text = "";
                 Click(config, "btnOK");
                 Assert.True(config.Visible);
-                Assert.NotEmpty(((ErrorProvider)F(config, "error")).GetError(name));
+                Assert.NotEmpty((TestEnv.Field<ErrorProvider>(config, "error")).GetError(name));
                 name.Text = "Renamed plant";
                 Click(config, "btnOK");
             });
@@ -231,8 +221,8 @@ namespace Jaldeto.Tests
             {
                 Dialogs(() => new CmdExtrasOptions().Execute(null), options =>
                 {
-                    Assert.False(((Control)F(options, "txtConnection")).Enabled); // the demo version has no database
-                    ((NumericUpDown)F(options, "numImport")).Value = 25;
+                    Assert.False((TestEnv.Field<Control>(options, "txtConnection")).Enabled); // the demo version has no database
+                    (TestEnv.Field<NumericUpDown>(options, "numImport")).Value = 25;
                     ((Button)options.AcceptButton).PerformClick();
                 });
                 Assert.Equal(25000, settings.ImportTimerInterval);
@@ -249,7 +239,7 @@ namespace Jaldeto.Tests
             App(true);
 
             Dialogs(() => new CmdExtrasChangeLog().Execute(null),
-                log => { Assert.True(((Control)F(log, "btnDelete")).Enabled); Click(log, "btnDelete"); },
+                log => { Assert.True((TestEnv.Field<Control>(log, "btnDelete")).Enabled); Click(log, "btnDelete"); },
                 delete => ((Button)delete.AcceptButton).PerformClick(),
                 log => log.Close());
         }
@@ -265,13 +255,13 @@ namespace Jaldeto.Tests
             Dialogs(() => new CmdExtrasAdminCalcExportDef().Execute(null),
                 admin =>
                 {
-                    var grid = (GridEX)F(admin, "grid");
+                    var grid = TestEnv.Field<GridEX>(admin, "grid");
                     admin.GetType().GetMethod("grid_ColumnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(admin, new object[] { grid, new ColumnActionEventArgs(grid.RootTable.Columns["Description"]) });
                     Assert.True(((PlantDocumentFormBase)admin).ApplyChanges());
                     admin.DialogResult = DialogResult.OK;
                 },
-                text => { ((TextBox)F(text, "textBox")).Text = "line one\r\nline two"; ((EditMultiLineForm)text).DialogResult = DialogResult.OK; });
+                text => { (TestEnv.Field<TextBox>(text, "textBox")).Text = "line one\r\nline two"; ((EditMultiLineForm)text).DialogResult = DialogResult.OK; });
             Assert.Equal("line one\r\nline two", app.Document.ExportDefinition.Single()["Description"]);
             Assert.False(app.Document.HasChanges());
         }
@@ -283,9 +273,9 @@ namespace Jaldeto.Tests
 
             Dialogs(() => new CmdExtrasAdminPlantDocs().Execute(null), admin =>
             {
-                ((GridEX)F(admin, "docGrid")).GetRows().Single().CheckState = RowCheckState.Checked;
+                (TestEnv.Field<GridEX>(admin, "docGrid")).GetRows().Single().CheckState = RowCheckState.Checked;
                 admin.GetType().GetMethod("DocumentSelectionChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(admin, null);
-                Assert.False(((Control)F(admin, "btnDelDoc")).Enabled);
+                Assert.False((TestEnv.Field<Control>(admin, "btnDelDoc")).Enabled);
                 Click(admin, "btnDelRecValues");
                 admin.Close();
             }, Message("Do you really want to remove the marked recorded values?", DialogResult.No));
@@ -303,16 +293,16 @@ namespace Jaldeto.Tests
             Dialogs(() => new CmdExtrasAdminUser().Execute(null),
                 admin =>
                 {
-                    Assert.False(((UITabPage)F(admin, "m_GroupTab")).TabVisible); // no master dongle
-                    var users = (UIComboBox)F(admin, "cbUser");
+                    Assert.False((TestEnv.Field<UITabPage>(admin, "m_GroupTab")).TabVisible); // no master dongle
+                    var users = TestEnv.Field<UIComboBox>(admin, "cbUser");
                     users.SelectedValue = old.UserGuid;
                     Click(admin, "btnDelUser");
                     Assert.Equal(new[] { "tester" }, users.Items.Select(i => i.Text));
                     Click(admin, "btnAddUser");
                 },
-                user => { ((TextBox)F(user, "txtLogin")).Text = "TESTER"; ((Button)user.AcceptButton).PerformClick(); },
+                user => { (TestEnv.Field<TextBox>(user, "txtLogin")).Text = "TESTER"; ((Button)user.AcceptButton).PerformClick(); },
                 Message("The login name 'TESTER' is already used."),
-                user => { ((TextBox)F(user, "txtLogin")).Text = "new"; ((Button)user.AcceptButton).PerformClick(); },
+                user => { (TestEnv.Field<TextBox>(user, "txtLogin")).Text = "new"; ((Button)user.AcceptButton).PerformClick(); },
                 admin => admin.DialogResult = DialogResult.OK); // as after saving (the in-memory state has no file)
             Assert.False(app.Perms.Logon("old", "", false));
             Assert.True(app.Perms.Logon("new", "", false));

@@ -72,16 +72,6 @@ namespace Jaldeto.Tests
             return seen;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
-        }
-
-        private static object Call(object owner, string name, params object[] args)
-        {
-            return owner.GetType().GetMethod(name, Any).Invoke(owner, args);
-        }
-
         [Fact]
         public void ImportQueriesTheCsvFileAndStopsBeforeWritingInDemoMode()
         {
@@ -90,13 +80,13 @@ namespace Jaldeto.Tests
             using (var form = new ImportExportRecValuesForm(DataExchangeFormMode.ImportRecValues))
             {
                 form.Show();
-                Field<Control>(form, "m_txtImportSource").Text = file;
+                TestEnv.Field<Control>(form, "m_txtImportSource").Text = file;
                 List<string> seen = Answering(DialogResult.Yes, () => form.ApplyChanges());
 
                 Assert.StartsWith("Error or warnings occurred when querying data!", seen[0]);   // the line without a date
                 Assert.Contains("Records: 26", seen[0]);
                 Assert.Equal("Not supported in demo version!", seen[1]);
-                Assert.Contains("is not a valid date", Field<Control>(form, "m_txtImportProtocol").Text);
+                Assert.Contains("is not a valid date", TestEnv.Field<Control>(form, "m_txtImportProtocol").Text);
                 Assert.Equal(file, Jaldeto.WipClient.Properties.Settings.Default.LastImportSource);
             }
         }
@@ -109,16 +99,16 @@ namespace Jaldeto.Tests
             using (var form = new ImportExportRecValuesForm(DataExchangeFormMode.ExportCalcResults))
             {
                 form.Show();
-                Field<Janus.Windows.EditControls.UIComboBox>(form, "m_cboExportDef").SelectedValue = 1;   // Simple CSV export
-                Field<Control>(form, "m_txtExportSource").Text = file;
-                Field<DateTimePicker>(form, "m_dtpStartDate").Value = March5;
-                Field<DateTimePicker>(form, "m_dtpLastDate").Value = March5.AddDays(1);
+                TestEnv.Field<Janus.Windows.EditControls.UIComboBox>(form, "m_cboExportDef").SelectedValue = 1;   // Simple CSV export
+                TestEnv.Field<Control>(form, "m_txtExportSource").Text = file;
+                TestEnv.Field<DateTimePicker>(form, "m_dtpStartDate").Value = March5;
+                TestEnv.Field<DateTimePicker>(form, "m_dtpLastDate").Value = March5.AddDays(1);
                 List<string> seen = Answering(DialogResult.OK, () => form.ApplyChanges());
 
                 Assert.StartsWith("Export of calculation results succeeded.", seen.Single());
                 Assert.Equal(1 + 25 + 1, File.ReadAllLines(file).Length);   // header, overlapping hourly steps, total
                 Assert.Equal("Export", app.Document.Protocol.Rows[0]["ProtocolType"]);
-                Call(form, "ShowProtocolText", Field<GridEX>(form, "m_ProtocolGrid").GetRows()[0]);
+                TestEnv.Call(form, "ShowProtocolText", TestEnv.Field<GridEX>(form, "m_ProtocolGrid").GetRows()[0]);
                 var view = (ViewProtocolForm)form.OwnedForms.Single();
                 Assert.Contains("Records: 26", view.ProtocolText);
                 view.Close();
@@ -152,12 +142,12 @@ namespace Jaldeto.Tests
             new CalculatedLineExport().DoExport(file, "OL1", false);
             Assert.Contains("ss:Name=\"Inputs\"", File.ReadAllText(file));
 
-            var chart = Field<Nevron.NChart.NChart>(Field<ChartView>(app.MainForm, "m_ChartView"), "m_ActiveChart");
+            var chart = TestEnv.Field<Nevron.NChart.NChart>(TestEnv.Field<ChartView>(app.MainForm, "m_ChartView"), "m_ActiveChart");
             app.Document.ChartConfigData.ParamConfig.FindByParamKeyReconciled("Mwaste", false).IsSelected = true;
             Assert.Equal(2, chart.Series.Count);   // the hidden template and OL1's Mwaste
-            StatusView status = Field<StatusView>(app.MainForm, "m_StatusView");
-            Field<GridEX>(status, "gridLines").GetRows()[0].CheckState = RowCheckState.Unchecked;
-            Call(status, "gridLines_RowCheckStateChanged", null, null);
+            StatusView status = TestEnv.Field<StatusView>(app.MainForm, "m_StatusView");
+            TestEnv.Field<GridEX>(status, "gridLines").GetRows()[0].CheckState = RowCheckState.Unchecked;
+            TestEnv.Call(status, "gridLines_RowCheckStateChanged", null, null);
             Assert.Equal(1, chart.Series.Count);
         }
 
@@ -207,10 +197,10 @@ namespace Jaldeto.Tests
             EventHandler count = (s, e) => changed++;
             app.CalcResultsChanged += count;
             stamp.SetValue(app.Calculator, null);   // the demo source keeps no stamp: unchanged
-            Answering(DialogResult.OK, () => Call(app.MainForm, "ReCalcTimer_Tick", null, EventArgs.Empty));
+            Answering(DialogResult.OK, () => TestEnv.Call(app.MainForm, "ReCalcTimer_Tick", null, EventArgs.Empty));
             Assert.Equal(0, changed);
             stamp.SetValue(app.Calculator, "AAEC");
-            Answering(DialogResult.OK, () => Call(app.MainForm, "ReCalcTimer_Tick", null, EventArgs.Empty));
+            Answering(DialogResult.OK, () => TestEnv.Call(app.MainForm, "ReCalcTimer_Tick", null, EventArgs.Empty));
             app.CalcResultsChanged -= count;
             Assert.Equal(1, changed);
             Assert.Null(stamp.GetValue(app.Calculator));
@@ -247,10 +237,10 @@ namespace Jaldeto.Tests
             Client app = App();
             using (var form = new UserInputForm())
             {
-                Field<Janus.Windows.EditControls.UIComboBox>(form, "cboComponent").SelectedValue = 2;   // the oven line
-                Field<DateTimePicker>(form, "dtpStartDate").Value = March5;
-                Call(form, "ReQuery");
-                GridEX grid = Field<GridEX>(form, "grid");
+                TestEnv.Field<Janus.Windows.EditControls.UIComboBox>(form, "cboComponent").SelectedValue = 2;   // the oven line
+                TestEnv.Field<DateTimePicker>(form, "dtpStartDate").Value = March5;
+                TestEnv.Call(form, "ReQuery");
+                GridEX grid = TestEnv.Field<GridEX>(form, "grid");
                 Assert.Equal(2 * 144 + 1, grid.GetRows().Length);
                 GridEXRow row = grid.AddItem();
                 row.Cells["RecDate"].Value = new DateTime(2024, 3, 20);
@@ -283,7 +273,7 @@ namespace Jaldeto.Tests
                     TextBox code = edit.Controls.OfType<TextBox>().Single();
                     code.Text = "// changed";
                     code.Modified = true;
-                    Call(edit, "btnOK_Click", null, EventArgs.Empty);
+                    TestEnv.Call(edit, "btnOK_Click", null, EventArgs.Empty);
                 }
                 Assert.Equal("// changed", app.Document.CalcSourceCode);
             }

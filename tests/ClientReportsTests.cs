@@ -46,11 +46,7 @@ namespace Jaldeto.Tests
             new PlantDocumentSystem(Permissions.Current).SavePlantDocument(doc);
         }
 
-        private static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, Private).GetValue(o); }
-
-        private static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Private).Invoke(o, args); }
-
-        private static LineUserInput Line(ReportingPackageForm form) { return (LineUserInput)F<UITab>(form, "tabStrip").TabPages[1].Controls[0]; }
+        private static LineUserInput Line(ReportingPackageForm form) { return (LineUserInput)TestEnv.Field<UITab>(form, "tabStrip").TabPages[1].Controls[0]; }
 
         [Fact]
         public void ReportPackageIsExportedAndImportedBack()
@@ -59,10 +55,10 @@ namespace Jaldeto.Tests
             string file = Path.Combine(TestEnv.NewTempDir(), "pack.brpz");
             using (var form = new ReportingPackageForm())
             {
-                F<DateTimePicker>(form, "dtpFirst").Value = First;
-                F<DateTimePicker>(form, "dtpLast").Value = First.AddDays(2);
+                TestEnv.Field<DateTimePicker>(form, "dtpFirst").Value = First;
+                TestEnv.Field<DateTimePicker>(form, "dtpLast").Value = First.AddDays(2);
                 Line(form).ApplyDefaults(doc, new Period(First, First.AddDays(3)));
-                Assert.True((bool)Call(form, "ValidateAll") && (bool)Call(form, "Apply"));
+                Assert.True((bool)TestEnv.Call(form, "ValidateAll") && (bool)TestEnv.Call(form, "Apply"));
             }
             new ReportPackageSystem().SaveAsReportPackage(doc, file); // the export of the chosen file
 
@@ -83,16 +79,16 @@ namespace Jaldeto.Tests
             ReportPackData before = doc.ReportPackData;
             using (var form = new ReportingPackageForm())
             {
-                GridEXRow row = F<GridEX>(Line(form), "gridAdj").AddItem();
+                GridEXRow row = TestEnv.Field<GridEX>(Line(form), "gridAdj").AddItem();
                 row.Cells["RecDate"].Value = First;
                 row.Cells["RecTime"].Value = "10:00";
                 row.Cells["TargetValue"].Value = 0.0;
                 row.Cells["ActualValue"].Value = 5.5;
-                Call(form, "btnSave_Click", null, EventArgs.Empty);
+                TestEnv.Call(form, "btnSave_Click", null, EventArgs.Empty);
                 Assert.Same(before, doc.ReportPackData);
 
                 row.Cells["TargetValue"].Value = 5.0;
-                Call(form, "btnSave_Click", null, EventArgs.Empty);
+                TestEnv.Call(form, "btnSave_Click", null, EventArgs.Empty);
                 Assert.Equal(DialogResult.OK, form.DialogResult);
             }
             Assert.Equal(new[] { "O2target 5", "O2actual 5.5" }, doc.ReportPackData.UserInput
@@ -106,7 +102,7 @@ namespace Jaldeto.Tests
             string template = TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"), file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
             using (var form = new ReportBuilderForm())
             {
-                F<ComboBox>(form, "cboTemplate").Text = template;
+                TestEnv.Field<ComboBox>(form, "cboTemplate").Text = template;
                 form.WriteReport(file);
             }
             string text = File.ReadAllText(file);
@@ -121,7 +117,7 @@ namespace Jaldeto.Tests
             Pack(Open());
             using (var form = new ReportBuilderForm())
             {
-                F<DateTimePicker>(form, "dtpLast").Value = First.AddDays(1);
+                TestEnv.Field<DateTimePicker>(form, "dtpLast").Value = First.AddDays(1);
                 Assert.Throws<ArgumentException>(() => form.WriteReport(Path.Combine(TestEnv.NewTempDir(), "report.pdf")));
             }
         }
@@ -143,13 +139,13 @@ namespace Jaldeto.Tests
                 using (var form = new ReferenceSystemForm())
                 {
                     form.Show();
-                    F<TextBox>(form, "txtRefSystemFile").Text = file; // loads in the background
+                    TestEnv.Field<TextBox>(form, "txtRefSystemFile").Text = file; // loads in the background
                     Wait(form);
-                    Assert.Equal("Days", F<ComboBox>(form, "cboReportingSteps").Text);
-                    Assert.Equal(6, F<ComboBox>(form, "cboReportingSteps").Items.Count);
-                    Call(form, "btnCalcReportData_Click", null, EventArgs.Empty);
+                    Assert.Equal("Days", TestEnv.Field<ComboBox>(form, "cboReportingSteps").Text);
+                    Assert.Equal(6, TestEnv.Field<ComboBox>(form, "cboReportingSteps").Items.Count);
+                    TestEnv.Call(form, "btnCalcReportData_Click", null, EventArgs.Empty);
                     Wait(form);
-                    GridEXRow co2 = F<GridEX>(form, "grid").GetRows().Single(r => (string)r.Cells["Key"].Value == "CO2tot");
+                    GridEXRow co2 = TestEnv.Field<GridEX>(form, "grid").GetRows().Single(r => (string)r.Cells["Key"].Value == "CO2tot");
                     Assert.Equal(data.Plant.Common.FindByKey("CO2tot").AVG, (double)co2.Cells["AVG_B"].Value, 6);
                     Assert.Equal(0.0, (double)co2.Cells["AVG_Delta"].Value, 6);
                     form.Close();
@@ -164,12 +160,12 @@ namespace Jaldeto.Tests
         // Runs the form's messages until its background operation is done (at most a minute); error boxes are closed.
         private static void Wait(Form form)
         {
-            var worker = F<BackgroundWorker>(form, "bgWorker");
+            var worker = TestEnv.Field<BackgroundWorker>(form, "bgWorker");
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
                 timer.Start();
-                for (int i = 0; i < 6000 && (worker.IsBusy || F<Control>(form, "btnClose").Text != "Close"); i++)
+                for (int i = 0; i < 6000 && (worker.IsBusy || TestEnv.Field<Control>(form, "btnClose").Text != "Close"); i++)
                 {
                     Application.DoEvents();
                     Thread.Sleep(10);

@@ -17,11 +17,6 @@ namespace Jaldeto.Tests
     {
         private static readonly Period Day = new Period(new DateTime(2024, 3, 4), new DateTime(2024, 3, 5));
 
-        private static PlantDocument Demo()
-        {
-            return new PlantDocumentSystem(FacadeTests.Licensed()).LoadPlantDocument(FacadeTests.DemoPlant);
-        }
-
         // A report pack over the day with a manual waste total for OL1, saved into the document as the client does it.
         private static ManualInput Pack(PlantDocument doc)
         {
@@ -36,7 +31,7 @@ namespace Jaldeto.Tests
         [Fact]
         public void LineIsCalculatedInStepsByTheBuiltInAndTheUserCalculator()
         {
-            PlantDocument doc = Demo();
+            PlantDocument doc = DataExchangeTests.Demo();
 
             ReportLineData line = new ReportCalculator2012(doc, null, true, true).Calculate(ReportingStep._4Hour, doc.PlantOvenLines[0], Day, false);
 
@@ -58,7 +53,7 @@ public override string Version { get { return ""user""; } }";
         [Fact]
         public void ReportPeriodRules()
         {
-            PlantDocument doc = Demo();
+            PlantDocument doc = DataExchangeTests.Demo();
             OvenLine line = doc.PlantOvenLines[0];
             var calc = new ReportCalculator2012(doc, Pack(doc), false, true);
 
@@ -74,7 +69,7 @@ public override string Version { get { return ""user""; } }";
         [Fact]
         public void ReportDocumentIsGeneratedFromTheDefaultTemplate()
         {
-            PlantDocument doc = Demo();
+            PlantDocument doc = DataExchangeTests.Demo();
             ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.FourHours, Day, false);
             var report = new DefaultReport("Daily report", doc, data);
             string file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
@@ -95,7 +90,7 @@ public override string Version { get { return ""user""; } }";
         [Fact]
         public void ReferenceSystemIsSavedLoadedAndComparedWithARecalculation()
         {
-            PlantDocument doc = Demo();
+            PlantDocument doc = DataExchangeTests.Demo();
             ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.Days, Day, false);
             string param = TestEnv.Bin(@"Templates\Parameter.xls");
             string file = Path.Combine(TestEnv.NewTempDir(), "demo.brefsys");
