@@ -19,11 +19,11 @@ namespace Jaldeto.Tests
             }
         }
 
-        private static string MakeInstallDir()
+        private static string MakeInstallDir(params string[] files)
         {
             string dir = TestEnv.NewTempDir();
             Directory.CreateDirectory(Path.Combine(dir, "JobServer"));
-            foreach (string f in new[] { "Quartz.Server.exe", "JobsTemplate.xml" })
+            foreach (string f in files)
                 File.Copy(TestEnv.Bin(Path.Combine("JobServer", f)), Path.Combine(dir, "JobServer", f));
             return dir;
         }
@@ -31,7 +31,7 @@ namespace Jaldeto.Tests
         [Fact]
         public void InstallJobServerWritesJobsFileWithInstallDir()
         {
-            string dir = MakeInstallDir();
+            string dir = MakeInstallDir("Quartz.Server.exe", "JobsTemplate.xml");
             Assert.Equal(0, RunInstutil("/CMD:InstallJobServer /InstallDir:" + dir + " /AutoCommit:Yes"));
             string jobs = File.ReadAllText(Path.Combine(dir, "JobServer", "Jobs.xml"));
             Assert.Contains(dir + "\\JaldetoUtil.exe", jobs);
@@ -39,12 +39,15 @@ namespace Jaldeto.Tests
         }
 
         [Fact]
-        public void FailingJobServerGivesErrorInstallJobServer()
+        public void FailingJobServerOrMissingJobsTemplateGivesErrorInstallJobServer()
         {
             // The host refuses an empty service name: its exit code is not 0, so no Jobs.xml is written.
-            string dir = MakeInstallDir();
+            string dir = MakeInstallDir("Quartz.Server.exe", "JobsTemplate.xml");
             Assert.Equal(7, RunInstutil("/CMD:InstallJobServer /SvcName: /InstallDir:" + dir + " /AutoCommit:Yes"));
             Assert.False(File.Exists(Path.Combine(dir, "JobServer", "Jobs.xml")));
+
+            dir = MakeInstallDir("Quartz.Server.exe");
+            Assert.Equal(7, RunInstutil("/CMD:InstallJobServer /InstallDir:" + dir + " /AutoCommit:Yes"));
         }
 
         [Fact]

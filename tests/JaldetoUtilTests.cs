@@ -53,7 +53,8 @@ namespace Jaldeto.Tests
             Assert.Equal(0, Run("/CMD:Import /AutoCommit:Yes /FileName:" + DataExchangeTests.MakeCsv(dir), out string output));
             Assert.Contains("ops.csv: Adding 26 records to database... OK!", output);
 
-            Assert.Equal((int)ExitCodes.InvalidImportFileName, Run("/CMD:Import /FileName:" + Path.Combine(dir, "missing.csv"), out output));
+            Assert.Equal((int)ExitCodes.InvalidImportFileName, Run("/CMD:Import /FileName:" + Path.Combine(dir, "missing{1}.csv"), out output));
+            Assert.Contains("Can't read the import file!", output);
         }
 
         [Fact]

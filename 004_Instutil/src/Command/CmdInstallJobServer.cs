@@ -115,9 +115,8 @@ Service name: {0}", SvcName);
             }
             catch (Exception ex)
             {
-                // Only a message is shown; the program still exits with OK after a failed jobs
-                // file.
-                Program.ShowException("Erorr updating jobs file", ex);
+                Program.ShowException("Error updating jobs file", ex);
+                Program.Exit(ExitCodes.ErrorInstallJobServer);
             }
         }
 

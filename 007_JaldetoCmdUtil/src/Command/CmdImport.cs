@@ -125,7 +125,7 @@ namespace Jaldeto.Cmd.Util.Command
             if (!FileSystem.CheckReadAccess(_fileName))
             {
                 string m = "Can't read the import file!\r\nFile name: '{0}'\r\nPlease check if the file exists or if it is locked by another application process.";
-                ShowError(string.Format(m, _fileName));
+                ShowError(m, _fileName);
                 Program.Exit(ExitCodes.InvalidImportFileName);
             }
 
