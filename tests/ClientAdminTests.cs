@@ -167,8 +167,19 @@ namespace Jaldeto.Tests
             });
             Assert.Equal("Demo plant", app.Document.PlantName);
             Assert.False(CmdBase.GetFromKey("FileSaveTemplate").CanExecute(null));
+            byte[] demo = File.ReadAllBytes(TestEnv.Bin(@"Testdata/demo.dat"));
+            new PlantDocumentSystem().SavePlantDocument(app.Document);
+            Assert.Equal(demo, File.ReadAllBytes(TestEnv.Bin(@"Testdata/demo.dat")));   // the demo's saves stay in memory
+
             app.Perms.Plant.IsDemo = false;
-            Assert.True(CmdBase.GetFromKey("FileSaveTemplate").CanExecute(null));
+            string saved = Path.Combine(Path.GetDirectoryName(template), "saved.bmat");
+            Dialogs(() => CmdBase.ExecuteFromKey("FileSaveTemplate", null), save =>
+            {
+                object dialog = TestEnv.Field<object>(save, "owner");
+                TestEnv.Field<Control>(dialog, "fileNameComboBox").Text = saved;
+                Click(dialog, "openSaveButton");
+            });
+            Assert.Equal("Demo plant", new PlantDocumentSystem().LoadTemplate(saved).PlantName);
         }
 
         [Fact]

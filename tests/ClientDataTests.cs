@@ -129,6 +129,10 @@ namespace Jaldeto.Tests
         public void CalculationShowsItsStepsInTheViewsAndTheChartPlotsTheCheckedLines()
         {
             Client app = App();
+            StatusView status = TestEnv.Field<StatusView>(app.MainForm, "m_StatusView");
+            app.Calculator.CalcInterval = CalcInterval.PastEightHours;
+            TestEnv.Call(status, "Reset");   // no stepping through the past eight hours
+            app.Calculator.CalcInterval = CalcInterval.Day;   // as the period dialog sets it
             int changed = 0;
             EventHandler count = (s, e) => changed++;
             app.CalcResultsChanged += count;
@@ -136,6 +140,7 @@ namespace Jaldeto.Tests
             app.CalcResultsChanged -= count;
 
             Assert.Equal(1, changed);
+            Assert.True(TestEnv.Field<Control>(status, "btnNext").Enabled);
             Assert.Equal(6, app.Calculator.ReportStepPeriods.Count);
             Assert.Equal(6, app.Document.ReportResults["OL1"].CalcResult.Count);
             string file = Path.Combine(TestEnv.NewTempDir(), "ol1.xml");
@@ -145,7 +150,6 @@ namespace Jaldeto.Tests
             var chart = TestEnv.Field<Nevron.NChart.NChart>(TestEnv.Field<ChartView>(app.MainForm, "m_ChartView"), "m_ActiveChart");
             app.Document.ChartConfigData.ParamConfig.FindByParamKeyReconciled("Mwaste", false).IsSelected = true;
             Assert.Equal(2, chart.Series.Count);   // the hidden template and OL1's Mwaste
-            StatusView status = TestEnv.Field<StatusView>(app.MainForm, "m_StatusView");
             TestEnv.Field<GridEX>(status, "gridLines").GetRows()[0].CheckState = RowCheckState.Unchecked;
             TestEnv.Call(status, "gridLines_RowCheckStateChanged", null, null);
             Assert.Equal(1, chart.Series.Count);
@@ -228,6 +232,7 @@ namespace Jaldeto.Tests
             Assert.True(File.Exists(Path.Combine(dir, "c.csv")));
             Assert.Contains("Have imported records (file 'a.csv') = 26. Have import warnings = 1.", trace.ToString());
             Assert.Contains("Cannot open file 'c.csv:", trace.ToString());
+            Assert.Equal("Imported: \"a.csv\"", app.Document.Protocol.Single()["ProtocolType"]);
             Assert.Equal(26, new PlantDocumentSystem().LoadRecordedValues(app.Document.Key, new DateTime(2024, 3, 7, 0, 5, 0), new DateTime(2024, 3, 7, 0, 30, 0), ValueBase.Tick).Count);
         }
 
@@ -257,7 +262,8 @@ namespace Jaldeto.Tests
             Client app = App();
             Assert.False(new CmdShowSourceCode().IsVisible());
             FieldInfo scan = typeof(Client).GetField("scanDongle", Any), found = typeof(Client).GetField("masterDongle", Any);
-            scan.SetValue(app, true);
+            scan.SetValue(app, true);   // the start switch /dongle: the drives Mono lists hold no dongle
+            Assert.False(new CmdShowSourceCode().IsVisible());
             found.SetValue(app, (bool?)true);   // a matching dongle, which the stand-in never finds
             try
             {

@@ -98,6 +98,10 @@ namespace Jaldeto.Tests
         [Fact]
         public void ReportIsWrittenFromATemplate()
         {
+            Open();   // the demo document has no report package: nothing is built
+            using (var form = new ReportBuilderForm())
+                Assert.StartsWith("The report needs a report package", ClientTests.MessageOf(() => TestEnv.Call(form, "btnBuild_Click", null, EventArgs.Empty)));
+
             Pack(Open());
             string template = TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"), file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
             using (var form = new ReportBuilderForm())

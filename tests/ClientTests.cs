@@ -40,7 +40,7 @@ namespace Jaldeto.Tests
         }
 
         // Runs the action; the message box it shows is read and closed.
-        private static string MessageOf(Action action)
+        internal static string MessageOf(Action action)
         {
             string message = null;
             using (var timer = new Timer { Interval = 100 })

@@ -37,6 +37,7 @@ namespace Jaldeto.Facade
 					{
 						demoDataAccess = DataAccessBase.GetDataAccessLayer(new DataSourcePath() { SourceType = DataSourceType.DataFile, Connection = GetDemoFileTemplate() });
 						demoDataAccess.Progress += new Jaldeto.Common.ProgressEventHandler(DataAccess_Progress);
+						demoDataAccess.ReadOnly = true;
 					}
 					return demoDataAccess;
 				}

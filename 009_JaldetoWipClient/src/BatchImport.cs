@@ -215,7 +215,7 @@ namespace Jaldeto.WipClient
                         this.ShowMessage(MessageType.Info, StrRes.ImpRecsFromFile, fileName, importRes.RecordsImported);
                     }
 
-                    this.AddImportProtocol(StrRes.Imported, importRes, logEntry);
+                    this.AddImportProtocol(String.Format(StrRes.Imported, fileName), importRes, logEntry);
                     // Listeners are notified only after the values and the protocol row are
                     // stored.
                     app.FireRecValuesChanged();
@@ -225,7 +225,7 @@ namespace Jaldeto.WipClient
                     this.ShowMessage(MessageType.Error, StrRes.MsgImportErrors,
                         JaldetoConfig.DataService.DataFileErrorPath);
                     this.MoveToErrorDir(filePath);
-                    this.AddImportProtocol(StrRes.ImportError, importRes, logEntry);
+                    this.AddImportProtocol(String.Format(StrRes.ImportError, importRes.Messages.Find(m => m.Level == MessageLevel.Error).Text), importRes, logEntry);
                 }
             }
             catch (Exception ex)

@@ -14,7 +14,8 @@ namespace Jaldeto.WipClient
 	/// <summary>
 	/// Builds a report of the current document: a template (recently used ones first, then the
 	/// settings' default), the reporting period (by default the report pack's), calculated with the
-	/// pack's manual inputs in the calculator's reporting steps and written as PDF.
+	/// pack's manual inputs in the calculator's reporting steps and written as PDF. Without a report
+	/// pack nothing is built.
 	/// </summary>
 	internal class ReportBuilderForm : Form
 	{
@@ -70,6 +71,12 @@ namespace Jaldeto.WipClient
 
 		private void btnBuild_Click(object sender, EventArgs e)
 		{
+			// The plant part of the report comes from the pack's manual inputs.
+			if (doc.ReportPackData == null || doc.ReportPackData.ReportPack.Rows.Count == 0)
+			{
+				WipClient.ShowWarning("The report needs a report package: create one with Reporting > Export/Edit Report Package.", HelpId.NoHelpAvailiable, this);
+				return;
+			}
 			using (SaveFileDialog d = new SaveFileDialog { DefaultExt = "pdf", Filter = Util.BuildFileFilter("PDF file", "pdf") + "|" + StringResources.AllFiles + "|*.*" })
 			{
 				d.FileName = FileSystem.BuildValidFileName(doc.PlantName + "_" + new Period(dtpFirst.Value.Date, dtpLast.Value.Date).ToShortString() + ".pdf");
@@ -93,9 +100,7 @@ namespace Jaldeto.WipClient
 		internal void WriteReport(string file)
 		{
 			string template = cboTemplate.Text;
-			ManualInput input = doc.ReportPackData != null && doc.ReportPackData.ReportPack.Rows.Count > 0
-				? new ManualInput(doc, doc.ReportPackData.ReportPack[0]) : null;
-			ReportData data = new ReportCalculator2012(doc, input, Settings.Default.UseCompiler, false)
+			ReportData data = new ReportCalculator2012(doc, new ManualInput(doc, doc.ReportPackData.ReportPack[0]), Settings.Default.UseCompiler, false)
 				.CalculateReport(WipClient.Current.Calculator.ReportingSteps, ReportingPeriod, false);
 			DefaultReport report = new DefaultReport("Report", doc, data);
 			report.BuildReport(template);

@@ -221,6 +221,7 @@ namespace Jaldeto.WipClient
 		private void m_app_CalcResultsChanged(object sender, System.EventArgs e)
         {
             ShowCalcPeroiod();
+            RefreshDateSelection();
         }
 
 		private void Perms_CurrentUserChanged(object sender, System.EventArgs e)

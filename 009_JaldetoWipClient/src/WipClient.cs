@@ -674,9 +674,9 @@ namespace Jaldeto.WipClient {
 
 			foreach (string sLogDrive in logDrives) {
 				// GetLogicalDrives yields roots such as "C:\"; the first two characters give the
-				// drive letter with its colon.
+				// drive letter with its colon (Mono lists the single root "/").
 				driveSerial = sn.GetSerialNumberFromDriveLetter(sLogDrive.Substring(
-					0, 2));
+					0, Math.Min(2, sLogDrive.Length)));
 
 				// Any drive whose serial matches one of the listed serials is enough.
 				foreach (string masterSerial in masterDongleSerials) {

@@ -63,6 +63,12 @@ namespace Jaldeto.DataAccess
             set { overwriteChanges = value; }
         }
 
+        /// <summary>
+        /// Gets or sets whether <see cref="SaveDocument"/> leaves the data source unwritten, as the demo
+        /// source keeps its changes in memory.
+        /// </summary>
+        public bool ReadOnly { get; set; }
+
         // events -------------------
 
         #region Progress - progress support for long running operations

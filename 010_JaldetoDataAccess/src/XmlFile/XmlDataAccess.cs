@@ -127,7 +127,14 @@ namespace Jaldeto.DataAccess.XmlFile
         /// <param name="data">The typed dataset that is to be saved.</param>
         public override void SaveDocument(PlantData data)
         {
-            // Only marks every row of data as unchanged. Nothing is written to the file.
+            // Written as LoadDocument reads it: gzip-compressed PlantData XML.
+            if (!ReadOnly)
+            {
+                using (Stream stream = new GZipOutputStream(File.Create(this.ConnectionString)))
+                {
+                    data.WriteXml(stream);
+                }
+            }
             data.AcceptChanges();
         }
 
