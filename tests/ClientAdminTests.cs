@@ -5,12 +5,14 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Jaldeto.Common;
+using Jaldeto.DataAccess;
 using Jaldeto.Facade;
 using Jaldeto.WipClient;
 using Jaldeto.WipClient.Command;
 using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
 using Janus.Windows.UI.Tab;
+using Moq;
 using Xunit;
 using Client = Jaldeto.WipClient.WipClient;
 
@@ -247,12 +249,14 @@ namespace Jaldeto.Tests
         [Fact]
         public void ChangeLogIsDeletedFromAChosenDay()
         {
-            App(true);
+            Client app = App(true);
+            var source = new Mock<DataAccessBase>();
 
-            Dialogs(() => new CmdExtrasChangeLog().Execute(null),
+            TestEnv.WithDataSource(source.Object, () => Dialogs(() => new CmdExtrasChangeLog().Execute(null),
                 log => { Assert.True((TestEnv.Field<Control>(log, "btnDelete")).Enabled); Click(log, "btnDelete"); },
-                delete => ((Button)delete.AcceptButton).PerformClick(),
-                log => log.Close());
+                delete => { TestEnv.Field<DateTimePicker>(delete, "dtpDate").Value = new DateTime(2024, 3, 5, 10, 0, 0); ((Button)delete.AcceptButton).PerformClick(); },
+                log => log.Close()));
+            source.Verify(d => d.DeleteChangeLog(app.Document.Key, new DateTime(2024, 3, 5)));
         }
 
         [Fact]

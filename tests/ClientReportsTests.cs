@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Jaldeto.Common;
+using Jaldeto.DataAccess;
 using Jaldeto.Facade;
 using Jaldeto.Facade.Calculation;
 using Jaldeto.Quality;
@@ -14,6 +15,7 @@ using Jaldeto.Reports;
 using Jaldeto.WipClient;
 using Janus.Windows.GridEX;
 using Janus.Windows.UI.Tab;
+using Moq;
 using Xunit;
 using Client = Jaldeto.WipClient.WipClient;
 using Settings = Jaldeto.WipClient.Properties.Settings;
@@ -69,7 +71,13 @@ namespace Jaldeto.Tests
             Assert.Equal(new[] { First, First.AddDays(3) }, new[] { pack.FirstDate, pack.LastDate });
             Assert.Equal(862.6, pack.GetUserInputRows().Single(r => r.ParamKey == "Mwastetot").NumValue, 6);
             Assert.Equal(3 * 144 * 13, back.RecValue.Count);
-            new ReportPackageSystem().ImportReportPackage(file); // the file source keeps no new plant
+            var source = new Mock<DataAccessBase>();
+            PlantData imported = null;
+            source.Setup(d => d.SaveDocument(It.IsAny<PlantData>())).Callback<PlantData>(data => imported = data);
+            TestEnv.WithDataSource(source.Object, () => new ReportPackageSystem().ImportReportPackage(file));
+            Assert.NotEqual(doc.Key, ((PlantDocument)imported).Key);   // a new plant, named after the package
+            Assert.Equal("Demo plant " + new Period(First, First.AddDays(2)).ToShortString(), ((PlantDocument)imported).PlantName);
+            source.Verify(d => d.SaveRecordedValues(imported));
         }
 
         [Fact]
@@ -112,6 +120,7 @@ namespace Jaldeto.Tests
             string text = File.ReadAllText(file);
             Assert.Contains("Period: 04.03.2024 00:00 - 04.03.2024 23:59", text);
             Assert.Contains("Waste: 290±1% t", text);
+            Assert.Matches(@"\[image bytes=""\d{4,}""", text);   // the chart
             Assert.Equal(template, Settings.Default.MruRepors.Files[0]);
         }
 

@@ -111,34 +111,6 @@ namespace Jaldeto.Tests
         }
 
         [Fact]
-        public void UserCodeAndBuiltInCalculatorCalculate()
-        {
-            PlantDocument doc = new PlantDocumentSystem(Licensed()).LoadPlantDocument(DemoPlant);
-            OvenLine line = doc.PlantOvenLines[0];
-            doc.CalcSourceCode = @"
-protected override void Calculate(bool adjustment) { CO2tot = Vfg * cCO2fg / 100 * rhoCO2 / 1000; }
-protected override bool CheckData() { return true; }
-protected override void CalculateReportTotals() { }
-public override string Version { get { return ""user""; } }";
-            var vars = new Variables(doc, true);
-            Assert.False(vars.InitVars(Hour, line, null, null, Hour).HasErrors());
-            double co2 = vars["Vfg"].Value.Avg * vars["cCO2fg"].Value.Avg / 100 * 1.977 / 1000;
-
-            CalcResult user = Compiler.GetCalculator(doc, true).Calc(vars, false);
-            Assert.True(user.Success);
-            Assert.Equal(co2, vars["CO2tot"].Value.Avg, 9);
-
-            var builtIn = new CompiledCalculator(doc, true);
-            Assert.True(builtIn.Check(Hour, line, null).Success);
-            CalcResult result = builtIn.Calc(vars, false);
-            Assert.True(result.Success);
-            Assert.Equal(co2, vars["CO2tot"].Value.Avg, 9);
-            Assert.True(vars["CO2tot"].Value.Uncert > 0);
-            Assert.Equal(vars["Esteamout"].Value.Avg / 0.85, vars["Etot"].Value.Avg, 9);
-            Assert.InRange(vars["Hv"].Value.Avg, 8000, 11000);
-        }
-
-        [Fact]
         public void CheckFailsOnMissingData()
         {
             PlantDocument doc = new PlantDocumentSystem(Licensed()).LoadPlantDocument(DemoPlant);

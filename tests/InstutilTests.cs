@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -6,15 +7,20 @@ namespace Jaldeto.Tests
 {
     public class InstutilTests
     {
-        // Instutil.exe as a user starts it (Mono, Xvfb); every message box it shows is answered with Enter.
-        private static int RunInstutil(string args)
+        // Instutil.exe as a user starts it (Mono, Xvfb); every message box it shows is answered with Enter and its
+        // title added to boxes.
+        private static int RunInstutil(string args, List<string> boxes = null)
         {
             var psi = new ProcessStartInfo("mono", "\"" + TestEnv.Bin("Instutil.exe") + "\" " + args) { UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (var p = Process.Start(psi))
             {
                 while (!p.WaitForExit(500))
-                    TestEnv.Xdotool("search --name \"^(Error|Help|Warning|Information)$\" windowfocus --sync key Return");
+                {
+                    string title = TestEnv.Xdotool("search --name \"^(Error|Help|Warning|Information)$\" getwindowname windowfocus --sync key Return").Trim();
+                    if (title.Length > 0 && boxes != null)
+                        boxes.Add(title);
+                }
                 return p.ExitCode;
             }
         }
@@ -48,6 +54,15 @@ namespace Jaldeto.Tests
 
             dir = MakeInstallDir("Quartz.Server.exe");
             Assert.Equal(7, RunInstutil("/CMD:InstallJobServer /InstallDir:" + dir + " /AutoCommit:Yes"));
+        }
+
+        [Fact]
+        public void HelpIsShownWhenAskedForOrWithoutCommand()
+        {
+            var boxes = new List<string>();
+            Assert.Equal(0, RunInstutil("/?", boxes));
+            Assert.Equal(0, RunInstutil("", boxes));
+            Assert.Equal(new[] { "Help", "Help" }, boxes);
         }
 
         [Fact]

@@ -25,10 +25,17 @@ namespace Jaldeto.Tests
                 demo.WriteXml(stream);
         }
 
-        // JaldetoUtil's commands started as the program starts them, behind the licence check (tests/JaldetoUtilHost).
+        // JaldetoUtil's commands started as the program starts them, behind the licence check (tests/JaldetoUtilHost,
+        // built into a folder of its own).
         private int Run(string args, out string output)
         {
-            var psi = new ProcessStartInfo("mono", "\"" + TestEnv.Bin("JaldetoUtilHost.exe") + "\" \"" + doc + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true };
+            string host = TestEnv.Bin(Path.Combine("..", "tests", "JaldetoUtilHost", "bin", "JaldetoUtilHost.exe"));
+            return Start(host, "\"" + doc + "\" " + args, out output);
+        }
+
+        private static int Start(string program, string args, out string output)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + program + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (var p = Process.Start(psi))
             {
@@ -36,6 +43,18 @@ namespace Jaldeto.Tests
                 p.WaitForExit();
                 return p.ExitCode;
             }
+        }
+
+        [Fact]
+        public void HelpListsAllCommandsOrTheNamedOnes()
+        {
+            Assert.Equal(0, Start(TestEnv.Bin("JaldetoUtil.exe"), "", out string output));
+            Assert.Contains("/CMD:BatchImport", output);
+            Assert.Contains("/CMD:ListPlants", output);
+
+            Assert.Equal(0, Start(TestEnv.Bin("JaldetoUtil.exe"), "/? /CMD:ListPlants", out output));
+            Assert.Contains("/CMD:ListPlants", output);
+            Assert.DoesNotContain("/CMD:BatchImport", output);
         }
 
         [Fact]

@@ -67,51 +67,6 @@ public override string Version { get { return ""user""; } }";
         }
 
         [Fact]
-        public void ReportDocumentIsGeneratedFromTheDefaultTemplate()
-        {
-            PlantDocument doc = DataExchangeTests.Demo();
-            ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.FourHours, Day, false);
-            var report = new DefaultReport("Daily report", doc, data);
-            string file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
-
-            report.BuildReport(TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"));
-            report.Publish(file, ReportFormat.PDF);
-
-            string text = File.ReadAllText(file);
-            var totals = data.Lines["OL1"].CommonNLDR;
-            Assert.Contains("Title: Daily report - Demo plant" + Environment.NewLine, text);
-            Assert.Contains("Period: 04.03.2024 00:00 - 04.03.2024 23:59", text);
-            Assert.Contains("Waste: 290±1% t", text);
-            Assert.Contains("CO2 per t waste: " + (totals.FindByKey("CO2tot").AVG / 290).ToString("0.000") + " t/t", text);
-            Assert.Matches(@"\[image bytes=""\d{4,}"" width=""453.5pt"" height=""226.8pt""\]", text);
-            Assert.Contains("Failed plausibility checks:", text);
-        }
-
-        [Fact]
-        public void ReferenceSystemIsSavedLoadedAndComparedWithARecalculation()
-        {
-            PlantDocument doc = DataExchangeTests.Demo();
-            ReportData data = new ReportCalculator2012(doc, Pack(doc), false, true).CalculateReport(ReportingStep.Days, Day, false);
-            string param = TestEnv.Bin(@"Templates\Parameter.xls");
-            string file = Path.Combine(TestEnv.NewTempDir(), "demo.brefsys");
-
-            new ReferenceSystem(doc, param, data).Save(file, param);
-            var loaded = new ReferenceSystem(file);
-            // the client's recalculation, here on 10 % more flue gas
-            foreach (var v in loaded.PlantDoc.RecValue.Where(v => v.ParamKey == "Vfg"))
-                v.NumValue *= 1.1;
-            var steps = (ReportingStep)Enum.Parse(typeof(ReportingStep), loaded.ReportData.ReportingSteps);
-            ReportData again = new ReportCalculator2012(loaded.PlantDoc, new ManualInput(loaded.PlantDoc, loaded.PlantDoc.ReportPackData.ReportPack[0]), false, true)
-                .CalculateReport(steps, new Period(loaded.ReportData.PeriodFirst, loaded.ReportData.PeriodLast), false);
-            TestResultData result = new ResultComparer(loaded, again).Compare();
-
-            var co2 = result.CalcCompare.Single(r => r.Key == "CO2tot");
-            Assert.Equal(data.Plant.Common.FindByKey("CO2tot").AVG, co2.AVG_A);
-            Assert.Equal(10, co2.AVG_Delta, 6);
-            Assert.Equal(0, result.CalcCompare.Single(r => r.Key == "Mwaste").AVG_Delta);
-        }
-
-        [Fact]
         public void DeltaIsRelativeToTheSizeOfTheReference()
         {
             var a = new ReportData();

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using Jaldeto.DataAccess;
+using Jaldeto.Facade;
 
 namespace Jaldeto.Tests
 {
@@ -26,6 +28,21 @@ namespace Jaldeto.Tests
             return o.GetType().GetMethod(name, Any).Invoke(o, args);
         }
 
+        // Runs the action with source as the facade's data source (the demo's), then the shipped demo source again.
+        public static void WithDataSource(DataAccessBase source, Action action)
+        {
+            FieldInfo demo = typeof(SystemBase).GetField("demoDataAccess", BindingFlags.Static | BindingFlags.NonPublic);
+            demo.SetValue(null, source);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                demo.SetValue(null, null);
+            }
+        }
+
         public static string Bin(string file)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
@@ -38,12 +55,14 @@ namespace Jaldeto.Tests
             return dir;
         }
 
-        public static void Xdotool(string args)
+        public static string Xdotool(string args)
         {
-            using (var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardError = true }))
+            using (var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
             {
+                string output = p.StandardOutput.ReadToEnd();
                 p.StandardError.ReadToEnd();
                 p.WaitForExit();
+                return output;
             }
         }
     }

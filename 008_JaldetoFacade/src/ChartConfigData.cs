@@ -132,7 +132,6 @@ namespace Jaldeto.Facade
 		public class SelectedLinesRow : DataRow
 		{
 			internal SelectedLinesRow(DataRowBuilder builder) : base(builder) { }
-			public string LineKey { get { return (string)this["LineKey"]; } set { this["LineKey"] = value; } }
 		}
 	}
 }

@@ -889,7 +889,6 @@ namespace Janus.Windows.GridEX
         private readonly List<GridEXValueListItem> m_List = new List<GridEXValueListItem>();
         private readonly GridEXColumn m_Column;
         internal GridEXValueListItemCollection(GridEXColumn column) { m_Column = column; }
-        public int Count { get { return m_List.Count; } }
         public void Add(object value, string text) { m_List.Add(new GridEXValueListItem(value, text)); Changed(); }
         public void Clear() { m_List.Clear(); Changed(); }
         public void PopulateValueList(IList dataSource, string valueMember, string displayMember)

@@ -14,9 +14,7 @@ namespace Obrotro.Framework
 		public static void TraceWarning(string message) { Write(TraceLevel.Warning, message); }
 		public static void TraceWarning(string format, params object[] args) { Write(TraceLevel.Warning, string.Format(format, args)); }
 		public static void TraceInfo(string message) { Write(TraceLevel.Info, message); }
-		public static void TraceInfo(string format, params object[] args) { Write(TraceLevel.Info, string.Format(format, args)); }
 		public static void TraceVerbose(string message) { Write(TraceLevel.Verbose, message); }
-		public static void TraceVerbose(string format, params object[] args) { Write(TraceLevel.Verbose, string.Format(format, args)); }
 		public static void TraceException(Exception ex) { Write(TraceLevel.Error, ex.ToString()); }
 		public static void TraceException(Exception ex, string message) { Write(TraceLevel.Error, message + Environment.NewLine + ex); }
 

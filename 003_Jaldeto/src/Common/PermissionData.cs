@@ -112,7 +112,6 @@ namespace Jaldeto.Common
         public class GroupMemberRow : DataRow
         {
             internal GroupMemberRow(DataRowBuilder builder) : base(builder) { }
-            public Guid UserGuid { get { return (Guid)this["UserGuid"]; } set { this["UserGuid"] = value; } }
             public int GroupId { get { return (int)this["GroupId"]; } set { this["GroupId"] = value; } }
         }
 

@@ -108,11 +108,7 @@ namespace Jaldeto.DataExchange.CalcExport
             internal MappingsRow(DataRowBuilder builder) : base(builder) { }
             public string ParamKey { get { return (string)this["ParamKey"]; } set { this["ParamKey"] = value; } }
             public int ParamSource { get { return (int)this["ParamSource"]; } set { this["ParamSource"] = value; } }
-            public string Name { get { return this["Name"] as string; } set { this["Name"] = value; } }
             public string Caption { get { return this["Caption"] as string; } set { this["Caption"] = value; } }
-            public int Order { get { return (int)this["Order"]; } set { this["Order"] = value; } }
-            public bool IsVisible { get { return (bool)this["IsVisible"]; } set { this["IsVisible"] = value; } }
-            public bool IsSelected { get { return (bool)this["IsSelected"]; } set { this["IsSelected"] = value; } }
             public bool Reconciled { get { return (bool)this["Reconciled"]; } set { this["Reconciled"] = value; } }
         }
     }
