@@ -194,9 +194,21 @@ namespace Jaldeto.Tests
                 Assert.True(config.Visible);
                 Assert.NotEmpty((TestEnv.Field<ErrorProvider>(config, "error")).GetError(name));
                 name.Text = "Renamed plant";
+                // The oven lines are renamed in their grid: a name, Down, a name, then OK.
+                TestEnv.Field<UITabPage>(config, "uiTabPage3").Selected = true;
+                Click(config, "btnAddLine");
+                var lines = (DataGridView)TestEnv.Field<GridEX>(config, "gridLines").Controls[0];
+                lines.Focus();
+                lines.CurrentCell = lines[1, 0];
+                lines.EditingControl.Text = "Line One";
+                lines.CurrentCell = lines[1, 1];
+                Application.DoEvents();
+                lines.EditingControl.Text = "Line Two";
+                TestEnv.Field<Button>(config, "btnOK").Focus();
                 Click(config, "btnOK");
             });
             Assert.Equal("Renamed plant", app.Document.PlantName);
+            Assert.Equal(new[] { "Line One", "Line Two" }, new OvenLines(app.Document).Select(l => l.Name));
             Assert.False(app.Document.HasChanges());
             Assert.Contains("Renamed plant", app.MainForm.Text);
         }
@@ -249,20 +261,31 @@ namespace Jaldeto.Tests
         {
             Client app = App(true);
             app.Document.ExportDefinition.Clear();
-            app.Document.ExportDefinition.Rows.Add(null, "", "Daily", "");
             app.Document.ExportDefinition.AcceptChanges();
 
             Dialogs(() => new CmdExtrasAdminCalcExportDef().Execute(null),
                 admin =>
                 {
                     var grid = TestEnv.Field<GridEX>(admin, "grid");
+                    // Added in the grid's new row: a type from the drop-down, a name, Down, back to the added row.
+                    var rows = (DataGridView)grid.Controls[0];
+                    rows.CurrentCell = rows[0, 0];
+                    rows.BeginEdit(true);
+                    ((ComboBox)rows.EditingControl).SelectedIndex = 0;
+                    rows.CurrentCell = rows[1, 0];
+                    rows.BeginEdit(true);
+                    rows.EditingControl.Text = "Daily";
+                    rows.CurrentCell = rows[1, 1];
+                    rows.CurrentCell = rows[2, 0];
                     admin.GetType().GetMethod("grid_ColumnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(admin, new object[] { grid, new ColumnActionEventArgs(grid.RootTable.Columns["Description"]) });
                     Assert.True(((PlantDocumentFormBase)admin).ApplyChanges());
                     admin.DialogResult = DialogResult.OK;
                 },
                 text => { (TestEnv.Field<TextBox>(text, "textBox")).Text = "line one\r\nline two"; ((EditMultiLineForm)text).DialogResult = DialogResult.OK; });
-            Assert.Equal("line one\r\nline two", app.Document.ExportDefinition.Single()["Description"]);
+            var def = app.Document.ExportDefinition.Single();
+            Assert.Equal(new object[] { "Daily", "line one\r\nline two" }, new[] { def["Name"], def["Description"] });
+            Assert.StartsWith("Jaldeto.DataExchange.dll:", (string)def["ExportDefType"]);
             Assert.False(app.Document.HasChanges());
         }
 

@@ -150,8 +150,9 @@ namespace Janus.Windows.GridEX
     /// The grid. Bound mode (SetDataBinding) shows a DataTable/DataView (through a DataView of its own, which
     /// takes the filter and sort keys), a DataSet table or any list; unbound mode holds rows added with AddItem.
     /// FormattingRow is raised once for a row before it is painted, again after its values change or Refetch.
-    /// UpdatingRecord/AddingRecord are raised when a changed row is left or UpdateData runs; a cancel makes that
-    /// row current again. A second Escape on a changed row undoes it and raises RowEditCanceled.
+    /// UpdatingRecord/AddingRecord are raised when a changed row is left, the grid loses focus or UpdateData runs; a
+    /// cancel makes that row current again. A second Escape on a changed row undoes it and raises RowEditCanceled.
+    /// In a bound list the new row starts its record through the binding (AddNew), dropped if left unchanged.
     /// </summary>
     public class GridEX : UserControl, ISupportInitialize
     {
@@ -191,6 +192,7 @@ namespace Janus.Windows.GridEX
             G.UserDeletedRow += (s, e) => { if (RecordsDeleted != null) RecordsDeleted(this, EventArgs.Empty); };
             G.DefaultValuesNeeded += (s, e) => { foreach (GridEXColumn c in RootTable.Columns) if (c.DefaultValue != null) e.Row.Cells[c.Col.Index].Value = c.DefaultValue; };
             G.DataError += OnDataError;
+            Leave += (s, e) => UpdateData();
         }
 
         #region Events
@@ -357,7 +359,7 @@ namespace Janus.Windows.GridEX
             {
                 if (!G.EndEdit() || !ValidateRow()) return false;
                 CurrencyManager cm = Manager();
-                if (cm != null) cm.EndCurrentEdit();
+                if (cm != null && m_NewRow == null) cm.EndCurrentEdit();
                 return true;
             }
             catch (Exception ex)
@@ -479,16 +481,51 @@ namespace Janus.Windows.GridEX
             bool adding = m_EditRow == m_NewRow;
             CancelEventArgs e = new CancelEventArgs();
             CancelEventHandler h = adding ? AddingRecord : UpdatingRecord;
-            // While its row is checked, GetRow gives that row (the current cell may have moved on).
+            // While its row is checked and reported, GetRow gives that row (the current cell may have moved on).
             m_Checking = m_EditRow;
-            try { if (h != null) h(this, e); }
+            try
+            {
+                if (h != null) h(this, e);
+                if (e.Cancel) return false;
+                // A record started through the binding is added here, not by the binding's position change.
+                if (adding && G.DataSource != null) Manager().EndCurrentEdit();
+                m_EditRow.Formatted = false;
+                m_EditRow = m_NewRow = null;
+                m_Snapshot = null;
+                if (!adding && RecordUpdated != null) RecordUpdated(this, EventArgs.Empty);
+            }
             finally { m_Checking = null; }
-            if (e.Cancel) return false;
-            m_EditRow.Formatted = false;
-            m_EditRow = m_NewRow = null;
-            m_Snapshot = null;
-            if (!adding && RecordUpdated != null) RecordUpdated(this, EventArgs.Empty);
+            // Mono shows an added record twice until the rows are fetched again.
+            if (adding && G.DataSource != null) Manager().Refresh();
             return true;
+        }
+
+        /// <summary>Entering the new row of a bound list starts the record through the binding.</summary>
+        internal void AddNew()
+        {
+            Manager().AddNew();
+            m_NewRow = GetRow();
+            foreach (GridEXColumn c in RootTable.Columns)
+                if (c.DefaultValue != null) m_NewRow.Cells[c].Value = c.DefaultValue;
+        }
+
+        /// <summary>Before its row is left, a record started through the binding is added if changed, else dropped.</summary>
+        internal bool EndAdding()
+        {
+            try
+            {
+                if (!G.EndEdit()) return false;
+                if (m_EditRow == m_NewRow) return ValidateRow();
+                m_NewRow = null;
+                G.CurrentCell = null;
+                Manager().CancelCurrentEdit();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                RaiseError(ex.Message);
+                return false;
+            }
         }
 
         /// <summary>Second Escape on a changed row: restore it (unbound) or cancel the data source edit.</summary>
@@ -498,6 +535,8 @@ namespace Janus.Windows.GridEX
             if (row == null || G.IsCurrentCellInEditMode) return false;
             if (G.DataSource == null && m_Snapshot != null && row.R.Index >= 0)
                 for (int i = 0; i < m_Snapshot.Length; i++) row.R.Cells[i].Value = m_Snapshot[i];
+            // A record started through the binding is dropped as one left untouched.
+            else if (IsAdding(row) && G.DataSource != null) { m_EditRow = null; EndAdding(); }
             else if (Manager() != null) Manager().CancelCurrentEdit();
             m_EditRow = m_NewRow = null;
             m_Snapshot = null;
@@ -629,7 +668,7 @@ namespace Janus.Windows.GridEX
         {
             if (m_EditRow == null || m_EditRow.R.Index != e.RowIndex)
             {
-                if (m_NewRow != null && m_NewRow.R.Index == e.RowIndex) m_NewRow = null;
+                if (m_NewRow != null && m_NewRow.R.Index == e.RowIndex && G.DataSource == null) m_NewRow = null;
                 return;
             }
             // Mono raises RowLeave for moves inside the row too, so the row is checked once the move is done.
@@ -698,6 +737,24 @@ namespace Janus.Windows.GridEX
         {
             internal readonly GridEX Owner;
             internal Dgv(GridEX owner) { Owner = owner; }
+            // Mono's own new row loses the record of a bound list (and fails): the record is started through the binding.
+            protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+            {
+                if (DataSource == null) base.OnUserAddedRow(e);
+                else Owner.AddNew();
+            }
+            // Every move of the current cell passes here: a record started through the binding is ended before its row
+            // is left (dropping it moves the new row up by one).
+            protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+            {
+                GridEXRow row = DataSource == null || CurrentCell == null ? null : Owner.RowAt(CurrentCell.RowIndex);
+                if (row != null && row.RowIndex != rowIndex && Owner.IsAdding(row))
+                {
+                    if (!Owner.EndAdding()) return false;
+                    rowIndex = Math.Min(rowIndex, RowCount - 1);
+                }
+                return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+            }
             protected override void OnCellMouseEnter(DataGridViewCellEventArgs e)
             {
                 Owner.FetchToolTip(e);
