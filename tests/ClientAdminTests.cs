@@ -231,7 +231,13 @@ namespace Jaldeto.Tests
         {
             Client app = App(true);
 
-            Dialogs(() => new CmdEditPlantConfig().Execute(null), config => { Click(config, "btnAddLine"); config.Close(); });
+            Dialogs(() => new CmdEditPlantConfig().Execute(null), config =>
+            {
+                TestEnv.Field<UITabPage>(config, "uiTabPage3").Selected = true;   // the oven lines
+                Click(config, "btnAddLine");
+                Assert.Equal(2, TestEnv.Field<GridEX>(config, "gridLines").GetRows().Length);
+                config.Close();
+            });
             Assert.Single(app.Document.PlantOvenLines);
             Assert.False(app.Document.HasChanges());
         }
