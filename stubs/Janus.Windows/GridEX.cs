@@ -190,7 +190,7 @@ namespace Janus.Windows.GridEX
             G.EditingControlShowing += OnEditingControlShowing;
             G.RowLeave += OnRowLeave;
             G.UserDeletedRow += (s, e) => { if (RecordsDeleted != null) RecordsDeleted(this, EventArgs.Empty); };
-            G.DefaultValuesNeeded += (s, e) => { foreach (GridEXColumn c in RootTable.Columns) if (c.DefaultValue != null) e.Row.Cells[c.Col.Index].Value = c.DefaultValue; };
+            G.DefaultValuesNeeded += (s, e) => SetDefaultValues(e.Row);
             G.DataError += OnDataError;
             Leave += (s, e) => UpdateData();
         }
@@ -505,8 +505,13 @@ namespace Janus.Windows.GridEX
         {
             Manager().AddNew();
             m_NewRow = GetRow();
+            SetDefaultValues(m_NewRow.R);
+        }
+
+        private void SetDefaultValues(DataGridViewRow row)
+        {
             foreach (GridEXColumn c in RootTable.Columns)
-                if (c.DefaultValue != null) m_NewRow.Cells[c].Value = c.DefaultValue;
+                if (c.DefaultValue != null) row.Cells[c.Col.Index].Value = c.DefaultValue;
         }
 
         /// <summary>Before its row is left, a record started through the binding is added if changed, else dropped.</summary>
