@@ -288,11 +288,17 @@ namespace Jaldeto.Tests
                 admin =>
                 {
                     var grid = TestEnv.Field<GridEX>(admin, "grid");
-                    // Added in the grid's new row: a type from the drop-down, a name, Down, back to the added row.
+                    // Added in the grid's new row: a type picked from the drop-down (its name is filled in), a name, Down,
+                    // back to the added row.
                     var rows = (DataGridView)grid.Controls[0];
                     rows.CurrentCell = rows[0, 0];
                     rows.BeginEdit(true);
-                    ((ComboBox)rows.EditingControl).SelectedIndex = 0;
+                    var type = (ComboBox)rows.EditingControl;
+                    TestEnv.Call(type, "OnDropDown", EventArgs.Empty);
+                    type.SelectedIndex = 0;
+                    TestEnv.Call(type, "OnSelectionChangeCommitted", EventArgs.Empty);
+                    TestEnv.Call(type, "OnDropDownClosed", EventArgs.Empty);
+                    Assert.Equal(type.Text, grid.GetValue("Name"));
                     rows.CurrentCell = rows[1, 0];
                     rows.BeginEdit(true);
                     rows.EditingControl.Text = "Daily";

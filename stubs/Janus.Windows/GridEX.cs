@@ -723,6 +723,7 @@ namespace Janus.Windows.GridEX
             cb.DropDownClosed += delegate
             {
                 GridEXColumn col = G.CurrentCell == null ? null : ColAt(G.CurrentCell.ColumnIndex);
+                if (m_Picked) G.CommitEdit(DataGridViewDataErrorContexts.Commit); // Mono has not yet: DropDownHide reads the picked value
                 if (col != null && DropDownHide != null) DropDownHide(this, new DropDownHideEventArgs(col, m_Picked));
             };
         }
