@@ -28,20 +28,12 @@ namespace Jaldeto.Tests
         private static Client App(bool withDocument)
         {
             if (s_Client == null)
-                s_Client = NewClient();
+                s_Client = TestEnv.NewClient();
             typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, s_Client);
             FacadeTests.Licensed();
             s_Client.Calculator.CalcInterval = CalcInterval.Day; // no calculation when the document is set
             s_Client.Document = withDocument ? new PlantDocumentSystem().LoadPlantDocument(FacadeTests.DemoPlant) : null;
             return s_Client;
-        }
-
-        private static Client NewClient()
-        {
-            var client = (Client)Activator.CreateInstance(typeof(Client), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { new string[0] }, null);
-            typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, client);
-            ((ApplicationContext)client).MainForm = new MainForm();
-            return client;
         }
 
         private static void Click(object o, string button) { (TestEnv.Field<Button>(o, button)).PerformClick(); }
@@ -188,7 +180,7 @@ namespace Jaldeto.Tests
         public void ExitClosesTheMainWindow()
         {
             App(false);
-            Client app = NewClient(); // a main window of its own
+            Client app = TestEnv.NewClient(); // a main window of its own
             app.MainForm.Show();
             new CmdFileExit().Execute(null);
             Assert.True(app.MainForm.IsDisposed);
@@ -304,8 +296,7 @@ namespace Jaldeto.Tests
                     rows.EditingControl.Text = "Daily";
                     rows.CurrentCell = rows[1, 1];
                     rows.CurrentCell = rows[2, 0];
-                    admin.GetType().GetMethod("grid_ColumnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(admin, new object[] { grid, new ColumnActionEventArgs(grid.RootTable.Columns["Description"]) });
+                    TestEnv.Call(admin, "grid_ColumnButtonClick", grid, new ColumnActionEventArgs(grid.RootTable.Columns["Description"]));
                     Assert.True(((PlantDocumentFormBase)admin).ApplyChanges());
                     admin.DialogResult = DialogResult.OK;
                 },
@@ -324,7 +315,7 @@ namespace Jaldeto.Tests
             Dialogs(() => new CmdExtrasAdminPlantDocs().Execute(null), admin =>
             {
                 (TestEnv.Field<GridEX>(admin, "docGrid")).GetRows().Single().CheckState = RowCheckState.Checked;
-                admin.GetType().GetMethod("DocumentSelectionChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(admin, null);
+                TestEnv.Call(admin, "DocumentSelectionChanged");
                 Assert.False((TestEnv.Field<Control>(admin, "btnDelDoc")).Enabled);
                 Click(admin, "btnDelRecValues");
                 admin.Close();

@@ -27,13 +27,9 @@ namespace Jaldeto.Tests
         private static Client App()
         {
             if (Client.Current == null || Client.Current.MainForm == null)
-            {
-                var client = (Client)Activator.CreateInstance(typeof(Client), Any, null, new object[] { new string[0] }, null);
-                typeof(Client).GetField("current", Any).SetValue(null, client);
-                ((ApplicationContext)client).MainForm = new MainForm();
-            }
+                TestEnv.NewClient();
             Client app = Client.Current;
-            typeof(SystemBase).GetField("demoDataAccess", Any).SetValue(null, null);   // the demo's values as shipped
+            TestEnv.SetDataSource(null);   // the demo's values as shipped
             FacadeTests.Licensed();
             app.Calculator.CalcInterval = CalcInterval.Day;
             app.Calculator.FirstDate = March5;
@@ -46,7 +42,7 @@ namespace Jaldeto.Tests
         // Values written into the demo source stay out of the other tests.
         public void Dispose()
         {
-            typeof(SystemBase).GetField("demoDataAccess", Any).SetValue(null, null);
+            TestEnv.SetDataSource(null);
         }
 
         // Runs the action while a timer closes the dialogs it opens (message boxes with boxAnswer, other

@@ -31,21 +31,11 @@ namespace Jaldeto.Tests
         // The demo document opened in the client's application object (licensed in memory).
         private static PlantDocument Open()
         {
-            PlantDocument doc = new PlantDocumentSystem(FacadeTests.Licensed()).LoadPlantDocument(FacadeTests.DemoPlant);
+            PlantDocument doc = DataExchangeTests.Demo();
             if (Client.Current == null)
-                typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic)
-                    .SetValue(null, Activator.CreateInstance(typeof(Client), Private, null, new object[] { new string[0] }, null));
+                TestEnv.NewClient(false);
             typeof(Client).GetField("document", Private).SetValue(Client.Current, doc);
             return doc;
-        }
-
-        // A report pack of one day with a manual waste total for the oven line, saved into the document.
-        private static void Pack(PlantDocument doc)
-        {
-            doc.ReportPackData = new ReportPackData();
-            var pack = doc.ReportPackData.ReportPack.AddReportPackRow(1, First, First.AddDays(1), "Day");
-            doc.ReportPackData.UserInput.AddUserInputRow(pack, "Mwastetot", doc.PlantOvenLines[0].ComponentId, First, 290, 3)["RecDate"] = DBNull.Value;
-            new PlantDocumentSystem(Permissions.Current).SavePlantDocument(doc);
         }
 
         private static LineUserInput Line(ReportingPackageForm form) { return (LineUserInput)TestEnv.Field<UITab>(form, "tabStrip").TabPages[1].Controls[0]; }
@@ -110,7 +100,7 @@ namespace Jaldeto.Tests
             using (var form = new ReportBuilderForm())
                 Assert.StartsWith("The report needs a report package", ClientTests.MessageOf(() => TestEnv.Call(form, "btnBuild_Click", null, EventArgs.Empty)));
 
-            Pack(Open());
+            ReportsTests.Pack(Open());
             string template = TestEnv.Bin(@"Reports\Default\jaldeto.xrpt"), file = Path.Combine(TestEnv.NewTempDir(), "report.pdf");
             using (var form = new ReportBuilderForm())
             {
@@ -127,7 +117,7 @@ namespace Jaldeto.Tests
         [Fact]
         public void ReportingPeriodMustLieInTheManualInputPeriod()
         {
-            Pack(Open());
+            ReportsTests.Pack(Open());
             using (var form = new ReportBuilderForm())
             {
                 TestEnv.Field<DateTimePicker>(form, "dtpLast").Value = First.AddDays(1);
@@ -139,9 +129,9 @@ namespace Jaldeto.Tests
         public void ReferenceSystemIsLoadedRecalculatedAndCompared()
         {
             PlantDocument doc = Open();
-            Pack(doc);
+            ManualInput input = ReportsTests.Pack(doc);
             string param = TestEnv.Bin(@"Templates\Parameter.xls"), file = Path.Combine(TestEnv.NewTempDir(), "demo.brefsys");
-            ReportData data = new ReportCalculator2012(doc, new ManualInput(doc, doc.ReportPackData.ReportPack[0]), false, true)
+            ReportData data = new ReportCalculator2012(doc, input, false, true)
                 .CalculateReport(ReportingStep.Days, new Period(First, First.AddDays(1)), false);
             new ReferenceSystem(doc, param, data).Save(file, param);
 

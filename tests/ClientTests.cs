@@ -23,19 +23,15 @@ namespace Jaldeto.Tests
         private static MainForm Main()
         {
             if (s_Main == null)
-            {
-                var client = (Client)Activator.CreateInstance(typeof(Client), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { new string[0] }, null);
-                typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, client);
-                ((ApplicationContext)client).MainForm = s_Main = new MainForm();
-            }
+                s_Main = (MainForm)((ApplicationContext)TestEnv.NewClient()).MainForm;
             return s_Main;
         }
 
         // The enabled states of the menu commands after the main window's idle update.
         private static bool[] Enabled(MainForm form, params string[] keys)
         {
-            typeof(MainForm).GetMethod("UpdateCommands", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
-            var commands = (UICommandManager)typeof(MainForm).GetField("CmdManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            TestEnv.Call(form, "UpdateCommands");
+            var commands = TestEnv.Field<UICommandManager>(form, "CmdManager");
             return keys.Select(k => commands.Commands.First(c => c.Key == k).Enabled == InheritableBoolean.True).ToArray();
         }
 

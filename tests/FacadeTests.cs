@@ -44,8 +44,7 @@ namespace Jaldeto.Tests
 
         private static bool[] Rights(Permissions perms)
         {
-            return perms.GetPermissionList().Keys.Select(task => (bool)typeof(Permissions)
-                .GetField(task, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(perms)).ToArray();
+            return perms.GetPermissionList().Keys.Select(task => TestEnv.Field<bool>(perms, task)).ToArray();
         }
 
         [Fact]
@@ -113,7 +112,7 @@ namespace Jaldeto.Tests
         [Fact]
         public void CheckFailsOnMissingData()
         {
-            PlantDocument doc = new PlantDocumentSystem(Licensed()).LoadPlantDocument(DemoPlant);
+            PlantDocument doc = DataExchangeTests.Demo();
             OvenLine line = doc.PlantOvenLines[0];
             var calc = new CompiledCalculator(doc, true);
             doc.RecValue.FindByPrimaryKeys("Vfg", line.ComponentId, Hour.LastDate).Delete();

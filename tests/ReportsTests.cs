@@ -18,7 +18,7 @@ namespace Jaldeto.Tests
         private static readonly Period Day = new Period(new DateTime(2024, 3, 4), new DateTime(2024, 3, 5));
 
         // A report pack over the day with a manual waste total for OL1, saved into the document as the client does it.
-        private static ManualInput Pack(PlantDocument doc)
+        internal static ManualInput Pack(PlantDocument doc)
         {
             var packs = new ReportPackData();
             var pack = packs.ReportPack.AddReportPackRow(1, Day.FirstDate, Day.LastDate, "Day");

@@ -2,8 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Jaldeto.DataAccess;
 using Jaldeto.Facade;
+using Jaldeto.WipClient;
+using Client = Jaldeto.WipClient.WipClient;
 
 namespace Jaldeto.Tests
 {
@@ -28,19 +31,34 @@ namespace Jaldeto.Tests
             return o.GetType().GetMethod(name, Any).Invoke(o, args);
         }
 
+        // The client's application object as Main makes it, made the current one, with its main window (not shown) if asked.
+        public static Client NewClient(bool withMainForm = true)
+        {
+            var client = (Client)Activator.CreateInstance(typeof(Client), Any, null, new object[] { new string[0] }, null);
+            typeof(Client).GetField("current", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, client);
+            if (withMainForm)
+                ((ApplicationContext)client).MainForm = new MainForm();
+            return client;
+        }
+
         // Runs the action with source as the facade's data source (the demo's), then the shipped demo source again.
         public static void WithDataSource(DataAccessBase source, Action action)
         {
-            FieldInfo demo = typeof(SystemBase).GetField("demoDataAccess", BindingFlags.Static | BindingFlags.NonPublic);
-            demo.SetValue(null, source);
+            SetDataSource(source);
             try
             {
                 action();
             }
             finally
             {
-                demo.SetValue(null, null);
+                SetDataSource(null);
             }
+        }
+
+        // The facade's demo data source; null makes it load the shipped demo source again.
+        public static void SetDataSource(DataAccessBase source)
+        {
+            typeof(SystemBase).GetField("demoDataAccess", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, source);
         }
 
         public static string Bin(string file)

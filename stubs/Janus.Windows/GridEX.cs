@@ -190,7 +190,6 @@ namespace Janus.Windows.GridEX
             G.EditingControlShowing += OnEditingControlShowing;
             G.RowLeave += OnRowLeave;
             G.UserDeletedRow += (s, e) => { if (RecordsDeleted != null) RecordsDeleted(this, EventArgs.Empty); };
-            G.DefaultValuesNeeded += (s, e) => SetDefaultValues(e.Row);
             G.DataError += OnDataError;
             Leave += (s, e) => UpdateData();
         }
@@ -357,9 +356,10 @@ namespace Janus.Windows.GridEX
             }
             try
             {
+                bool adding = m_NewRow != null; // an added record is ended by ValidateRow
                 if (!G.EndEdit() || !ValidateRow()) return false;
                 CurrencyManager cm = Manager();
-                if (cm != null && m_NewRow == null) cm.EndCurrentEdit();
+                if (cm != null && !adding) cm.EndCurrentEdit();
                 return true;
             }
             catch (Exception ex)
@@ -410,10 +410,7 @@ namespace Janus.Windows.GridEX
         internal string CellText(GridEXRow row, GridEXColumn col)
         {
             Format(row);
-            DataGridViewCell cell = row.R.Cells[col.Col.Index];
-            CellInfo info = cell.Tag as CellInfo;
-            if (info != null && info.Text != null) return info.Text;
-            object v = cell.FormattedValue;
+            object v = row.R.Cells[col.Col.Index].FormattedValue; // through OnCellFormatting
             return v == null ? "" : v.ToString();
         }
 
@@ -511,7 +508,8 @@ namespace Janus.Windows.GridEX
         private void SetDefaultValues(DataGridViewRow row)
         {
             foreach (GridEXColumn c in RootTable.Columns)
-                if (c.DefaultValue != null) row.Cells[c.Col.Index].Value = c.DefaultValue;
+                if (c.DefaultValue != null && (row.Cells[c.Col.Index].Value == null || row.Cells[c.Col.Index].Value is DBNull))
+                    row.Cells[c.Col.Index].Value = c.DefaultValue;
         }
 
         /// <summary>Before its row is left, a record started through the binding is added if changed, else dropped.</summary>
@@ -701,8 +699,7 @@ namespace Janus.Windows.GridEX
             if (r.IsNewRow)
             {
                 m_NewRow = RowAt(e.RowIndex);
-                foreach (GridEXColumn c in RootTable.Columns)
-                    if (c.DefaultValue != null && (r.Cells[c.Col.Index].Value == null || r.Cells[c.Col.Index].Value is DBNull)) r.Cells[c.Col.Index].Value = c.DefaultValue;
+                SetDefaultValues(r);
             }
             if (m_EditRow == null)
             {

@@ -112,7 +112,7 @@ namespace Nevron.NChart
         /// <summary>Any selects every data series of the series; NotMask excludes none.</summary>
         public IEnumerable<NDataSeries> GetDataSeries(DataSeriesMask mask, DataSeriesMask notMask, bool flag)
         {
-            return mask == DataSeriesMask.Any && notMask == DataSeriesMask.NotMask ? DataSeries : new NDataSeries[0];
+            return DataSeries; // the only masks are Any and NotMask
         }
 
         protected abstract NDataSeries[] DataSeries { get; }

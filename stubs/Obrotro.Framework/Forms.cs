@@ -2,7 +2,6 @@
 // framework, not available): an exception snapshot, a plain modal dialog showing it, and a plain
 // start-up splash window with a status line.
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -13,12 +12,10 @@ namespace Obrotro.Framework
 	{
 		public ExceptionInfo(Exception ex)
 		{
-			Message = ex.Message;
 			Details = ex.ToString();
 			Time = DateTime.Now;
 		}
 
-		public string Message { get; }
 		public string Details { get; }
 		public DateTime Time { get; }
 
@@ -36,7 +33,6 @@ namespace Obrotro.Framework
 		private readonly TextBox m_Text = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
 		private readonly CheckBox m_Restart = new CheckBox { Text = "Restart the application", AutoSize = true, Visible = false };
 		private readonly Label m_Report = new Label { Text = "Please report this error to your support.", AutoSize = true, Visible = false };
-		private readonly Button m_Debug = new Button { Text = "Debug", Visible = false };
 
 		public ExceptionInfoForm()
 		{
@@ -44,9 +40,8 @@ namespace Obrotro.Framework
 			Size = new Size(600, 400);
 			StartPosition = FormStartPosition.CenterParent;
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-			m_Debug.Click += (s, e) => { if (Debugger.IsAttached) Debugger.Break(); else Debugger.Launch(); };
 			FlowLayoutPanel bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-			bar.Controls.AddRange(new Control[] { ok, m_Debug, m_Restart, m_Report });
+			bar.Controls.AddRange(new Control[] { ok, m_Restart, m_Report });
 			Controls.AddRange(new Control[] { m_Text, m_Title, bar });
 			AcceptButton = CancelButton = ok;
 			ActiveControl = ok;
@@ -76,7 +71,6 @@ namespace Obrotro.Framework
 				Text = "Unhandled error";
 			m_Restart.Visible = ShowAppRestartCheckBox;
 			m_Report.Visible = ShowReportErrorLabel;
-			m_Debug.Visible = ShowDebugButton;
 			base.OnLoad(e);
 		}
 

@@ -20,16 +20,13 @@ namespace Siberix.Graphics
 {
     public class Image
     {
-        /// <summary>Keeps the whole content of the stream (whatever its position).</summary>
+        /// <summary>Keeps the size of the whole content of the stream (the renderer draws no pictures).</summary>
         public Image(Stream stream)
         {
-            MemoryStream ms = new MemoryStream();
-            stream.Position = 0;
-            stream.CopyTo(ms);
-            Data = ms.ToArray();
+            Length = stream.Length;
         }
 
-        public byte[] Data { get; }
+        public long Length { get; }
     }
 }
 
@@ -221,7 +218,7 @@ namespace Siberix.Report
 
             public IImage AddImage(Siberix.Graphics.Image image)
             {
-                XElement x = new XElement("image", new XAttribute("bytes", image.Data.Length));
+                XElement x = new XElement("image", new XAttribute("bytes", image.Length));
                 m_E.Add(x);
                 return new ImageItem(x);
             }
