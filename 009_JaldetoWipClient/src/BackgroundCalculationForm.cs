@@ -23,10 +23,8 @@ namespace Jaldeto.WipClient
 		public BackgroundCalculationForm()
 		{
 			Text = "Calculation";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ControlBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(384, 110);
+			FormUtil.SetDialogStyle(this, new Size(384, 110));
+			ControlBox = false;
 			Controls.AddRange(new Control[] { lblMessage, prgProgress, btnCancel });
 			btnCancel.Click += (s, e) => { cancelRequested = true; btnCancel.Enabled = false; };
 			worker.DoWork += (s, e) => calculator.Calculate();

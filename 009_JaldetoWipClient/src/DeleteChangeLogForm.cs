@@ -15,10 +15,7 @@ namespace Jaldeto.WipClient
 		public DeleteChangeLogForm()
 		{
 			Text = "Delete Change Log";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(264, 100);
+			FormUtil.SetDialogStyle(this, new Size(264, 100));
 			Button btnOK = new Button { Text = "Delete", Location = new Point(96, 66) };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(177, 66), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] {

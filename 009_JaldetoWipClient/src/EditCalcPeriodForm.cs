@@ -29,10 +29,7 @@ namespace Jaldeto.WipClient
 		public EditCalcPeriodForm()
 		{
 			Text = "Calculation Period";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(324, 136);
+			FormUtil.SetDialogStyle(this, new Size(324, 136));
 			Button btnOK = new Button { Text = "OK", Location = new Point(154, 102), DialogResult = DialogResult.OK };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(235, 102), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] {

@@ -18,10 +18,7 @@ namespace Jaldeto.WipClient
 
 		public EditGroupForm()
 		{
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(324, 104);
+			FormUtil.SetDialogStyle(this, new Size(324, 104));
 			Button btnOK = new Button { Text = "OK", Location = new Point(154, 70) };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(235, 70), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] {

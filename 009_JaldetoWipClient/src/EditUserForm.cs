@@ -21,10 +21,7 @@ namespace Jaldeto.WipClient
 
 		public EditUserForm()
 		{
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(324, 160);
+			FormUtil.SetDialogStyle(this, new Size(324, 160));
 			Button btnOK = new Button { Text = "OK", Location = new Point(154, 126) };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(235, 126), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] {

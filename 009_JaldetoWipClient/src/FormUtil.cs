@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.Common;
 using Jaldeto.WipClient.Properties;
@@ -10,6 +11,18 @@ namespace Jaldeto.WipClient
 		public static void SetAppIcon(Form frm)
 		{
 			frm.Icon = Resources.IcoApp;
+		}
+
+		/// <summary>
+		/// Gives a dialog a fixed border, no minimize/maximize box, no taskbar button, a place
+		/// centred on its parent and the given client size.
+		/// </summary>
+		public static void SetDialogStyle(Form frm, Size clientSize)
+		{
+			frm.FormBorderStyle = FormBorderStyle.FixedDialog;
+			frm.MinimizeBox = frm.MaximizeBox = frm.ShowInTaskbar = false;
+			frm.StartPosition = FormStartPosition.CenterParent;
+			frm.ClientSize = clientSize;
 		}
 
 		public static VisualStyleManager StyleManager

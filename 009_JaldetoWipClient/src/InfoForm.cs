@@ -15,10 +15,7 @@ namespace Jaldeto.WipClient
 		{
 			Permissions perms = WipClient.Current.Perms;
 			Text = "About " + Application.ProductName;
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(324, 160);
+			FormUtil.SetDialogStyle(this, new Size(324, 160));
 			string expiration = perms.Plant.IsExpirationDateNull() || perms.ExpirationDate == DateTime.MaxValue ? "none" : perms.ExpirationDate.ToShortDateString();
 			Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(300, 110), Text = string.Format(
 				"{0} {1}\n{2}\n\nLicensee: {3}\nLicence: {4}{5}\nExpiration date: {6}", Application.ProductName, Application.ProductVersion,

@@ -17,10 +17,7 @@ namespace Jaldeto.WipClient
 		public LogonForm()
 		{
 			Text = "Login";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(304, 128);
+			FormUtil.SetDialogStyle(this, new Size(304, 128));
 			Button btnOK = new Button { Text = "OK", Location = new Point(134, 94) };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(215, 94), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] {

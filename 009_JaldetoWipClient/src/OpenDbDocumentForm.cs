@@ -19,10 +19,7 @@ namespace Jaldeto.WipClient
 		public OpenDbDocumentForm()
 		{
 			Text = "Open Plant Document";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(324, 240);
+			FormUtil.SetDialogStyle(this, new Size(324, 240));
 			Button btnOK = new Button { Text = "OK", Location = new Point(156, 206), DialogResult = DialogResult.OK };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(237, 206), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] { lstPlants, chkDefault, btnOK, btnCancel });

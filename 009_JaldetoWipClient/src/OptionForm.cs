@@ -37,10 +37,7 @@ namespace Jaldeto.WipClient
 		public OptionForm()
 		{
 			Text = "Options";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(392, 296);
+			FormUtil.SetDialogStyle(this, new Size(392, 296));
 			Button btnOK = new Button { Text = "OK", Location = new Point(224, 262) };
 			Button btnCancel = new Button { Text = "Cancel", Location = new Point(305, 262), DialogResult = DialogResult.Cancel };
 			Controls.AddRange(new Control[] { chkAutoLogon, chkAutoImport, numImport, chkReCalc, numReCalc, chkCompiler,

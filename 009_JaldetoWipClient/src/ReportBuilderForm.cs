@@ -27,10 +27,7 @@ namespace Jaldeto.WipClient
 		public ReportBuilderForm()
 		{
 			Text = "Building Reports";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(440, 110);
+			FormUtil.SetDialogStyle(this, new Size(440, 110));
 			Button btnBrowse = new Button { Text = "...", Location = new Point(406, 11), Width = 26 };
 			Button btnBuild = new Button { Text = "Build...", Location = new Point(276, 76) };
 			Button btnClose = new Button { Text = "Close", Location = new Point(357, 76), DialogResult = DialogResult.Cancel };
