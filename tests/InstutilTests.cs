@@ -13,12 +13,14 @@ namespace Jaldeto.Tests
         {
             var psi = new ProcessStartInfo("mono", "\"" + TestEnv.Bin("Instutil.exe") + "\" " + args) { UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var seen = new HashSet<string>();
             using (var p = Process.Start(psi))
             {
+                // A box answered may still stand at the next look: each title counts once a run.
                 while (!p.WaitForExit(500))
                 {
                     string title = TestEnv.Xdotool("search --name \"^(Error|Help|Warning|Information)$\" getwindowname windowfocus --sync key Return").Trim();
-                    if (title.Length > 0 && boxes != null)
+                    if (title.Length > 0 && seen.Add(title) && boxes != null)
                         boxes.Add(title);
                 }
                 return p.ExitCode;
