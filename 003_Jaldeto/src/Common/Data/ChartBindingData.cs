@@ -61,6 +61,7 @@ namespace Jaldeto.Common.Data
                 return new SeriesItem()
                 {
                     SeriesIndex = this.SeriesIndex,
+                    ExpValue = this.ExpValue,
                     ExpYValue = this.ExpYValue,
                     ExpXValue = this.ExpXValue,
                     ExpOpenValue = this.ExpOpenValue,
