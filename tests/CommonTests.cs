@@ -26,6 +26,9 @@ namespace Jaldeto.Tests
             Assert.Equal(2.5, read.Lines["OL1"].CalcResultNldr.GetValue("Mwaste", 0));
             Assert.True(double.IsNaN(read.Lines["OL1"].CalcResultNldr.GetValue("mwaste", 0)));
             Assert.Equal(42, read.CalcTime);
+
+            data.Lines.Clear();
+            Assert.Equal(42, ReportData.Create(data.ToArray()).CalcTime);
         }
     }
 }

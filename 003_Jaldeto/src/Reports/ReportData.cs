@@ -195,10 +195,12 @@ namespace Jaldeto.Reports
             reader.ReadEndElement();
 
             // Read lines
+            reader.MoveToContent();
+            bool linesEmpty = reader.IsEmptyElement;
             reader.ReadStartElement("Lines");
             // Each item holds a key element followed by a value element that wraps a DataSet with
             // its inline schema.
-            while (reader.NodeType != XmlNodeType.EndElement)
+            while (!linesEmpty && reader.NodeType != XmlNodeType.EndElement)
             {
                 reader.ReadStartElement("item");
                 string dictKey = reader.ReadElementString("key");
@@ -216,7 +218,10 @@ namespace Jaldeto.Reports
                 // Dictionary.Add throws if the stream holds the same key twice.
                 this.m_Lines.Add(dictKey, rlp);
             }
-            reader.ReadEndElement();
+            if (!linesEmpty)
+            {
+                reader.ReadEndElement();
+            }
 
             // The version block is optional. When JaldetoVersion is absent, these fields keep
             // their defaults: null strings, DateTime.MinValue, false and 0.
