@@ -363,13 +363,12 @@ namespace Obrotro.Reporting
         /// <returns>true if the specified format is supported; otherwise false</returns>
         public bool IsReportFormatSupported(ReportFormat format)
         {
-            // This list is independent of GetFileFormat: TXT is reported as supported here but
-            // makes Publish throw, while XPS publishes but is reported as unsupported.
+            // This list matches GetFileFormat, plus XREP, which Publish saves directly.
             switch (format)
             {
                 case ReportFormat.PDF:
                 case ReportFormat.XREP:
-                case ReportFormat.TXT:
+                case ReportFormat.XPS:
                     return true;
 
                 default:
