@@ -27,13 +27,14 @@ namespace Jaldeto.Tests
             return file;
         }
 
-        // An export definition for the oven line in 4-hour steps, in invariant culture, writing to file.
-        internal static PlantData.ExportDefinitionRow AddExport(PlantDocument doc, string type, string ovenLine, string file)
+        // An export definition for the oven line in 4-hour steps, in invariant culture unless told, writing to file.
+        internal static PlantData.ExportDefinitionRow AddExport(PlantDocument doc, string type, string ovenLine, string file, string langCode = "", string seperator = ";")
         {
             var config = new CalcExportConfig();
             config.ApplyDefaults();
             config.CommonSettings.OvenLine = ovenLine;
-            config.CommonSettings.LangCode = "";
+            config.CommonSettings.LangCode = langCode;
+            config.CommonSettings.ColumnSeperator = seperator;
             config.CommonSettings.CalcSteps = (int)ReportingStep.FourHours;
             config.CommonSettings.DefDataDest = file;
             var xml = new MemoryStream();
@@ -87,6 +88,17 @@ namespace Jaldeto.Tests
             detailed.Init(doc, AddExport(doc, Detailed, "OL1", Path.Combine(dir, "${sheet}.csv")));
             Assert.Equal(ResultCode.OK, detailed.Export(Day.FirstDate, Day.LastDate).ResultCode);
             Assert.Contains("\"CO2tot\"", File.ReadLines(Path.Combine(dir, "CalcResultNldr.csv")).First());
+
+            // a comma as separator and as decimal mark: the numbers are quoted whole
+            foreach (string type in new[] { Simple, Detailed })
+            {
+                ICalcExport comma = manager.CreateCalcExportProcessor(type);
+                comma.Init(doc, AddExport(doc, type, "OL1", Path.Combine(dir, "${sheet}comma.csv"), "de-DE", ","));
+                comma.Export(Day.FirstDate, Day.LastDate);
+            }
+            string german = "\"" + expected.ToString("G", new System.Globalization.CultureInfo("de-DE")) + "\"";
+            Assert.Contains(german, File.ReadAllLines(Path.Combine(dir, "comma.csv"))[7]);
+            Assert.Contains(german, File.ReadAllText(Path.Combine(dir, "CommonNLDRcomma.csv")));
 
             // an unknown oven line ends the export before the calculation
             ICalcExport wrong = manager.CreateCalcExportProcessor(Simple);

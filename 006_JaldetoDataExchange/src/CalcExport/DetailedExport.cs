@@ -127,13 +127,13 @@ namespace Jaldeto.DataExchange.CalcExport
             if ((obj == null) || (obj == DBNull.Value))
                 return string.Empty;
 
-            // Numbers and dates are written unquoted, so any separator produced by the configured
-            // format is dropped instead of being escaped.
+            // Numbers and dates are written unquoted, unless the configured format produces the
+            // separator, in which case the value is quoted.
             if (obj is Double)
-                return Format((Double)obj).Replace(sep, "");
+                return QuoteIfContains(Format((Double)obj), sep);
 
             if (obj is DateTime)
-                return Format((DateTime)obj).Replace(sep, "");
+                return QuoteIfContains(Format((DateTime)obj), sep);
 
             //else we assume string...
             string text = obj.ToString();

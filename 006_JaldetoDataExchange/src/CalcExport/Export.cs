@@ -244,6 +244,11 @@ namespace Jaldeto.DataExchange.CalcExport
             return string.Empty;
         }
 
+        protected static string QuoteIfContains(string value, string sep)
+        {
+            return value.Contains(sep) ? "\"" + value + "\"" : value;
+        }
+
         protected string BuildFileName(string sheet)
         {
             // The destination set through the interface wins; the configured default applies only

@@ -139,9 +139,9 @@ namespace Jaldeto.DataExchange.CalcExport
             string seperator = m_Config.ColumnSeperator;
             sw.Write(iTotalPeriod ? "Total" : step.ToString());
             sw.Write(seperator);
-            sw.Write(Format(period.FirstDate));
+            sw.Write(QuoteIfContains(Format(period.FirstDate), seperator));
             sw.Write(seperator);
-            sw.Write(Format(period.LastDate));
+            sw.Write(QuoteIfContains(Format(period.LastDate), seperator));
             // Every value, the last one included, is followed by a separator, so data rows end
             // with a trailing separator that the header row does not have.
             sw.Write(seperator);
@@ -152,7 +152,7 @@ namespace Jaldeto.DataExchange.CalcExport
                     value = GetReconciledValue(repData, period, mapping.ParamKey, iTotalPeriod);
                 else
                     value = GetInputValue(repData, period, mapping.ParamKey, iTotalPeriod);
-                sw.Write(Format(value));
+                sw.Write(QuoteIfContains(Format(value), seperator));
                 sw.Write(seperator);
             }
             sw.WriteLine();
