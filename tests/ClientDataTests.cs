@@ -215,7 +215,7 @@ namespace Jaldeto.Tests
             JaldetoConfig.DataService.DataFileBackupPath = Path.Combine(dir, "backup");
             JaldetoConfig.DataService.DataFileErrorPath = Path.Combine(dir, "error");
             DataExchangeTests.MakeCsv(dir, "a.csv");
-            File.WriteAllText(Path.Combine(dir, "b.csv"), "");   // an empty file: the importer fails
+            File.WriteAllText(Path.Combine(dir, "b.csv"), "");   // an empty file: imported without records
             var trace = new StringWriter();
             var listener = new TextWriterTraceListener(trace);
             Trace.Listeners.Add(listener);
@@ -224,12 +224,16 @@ namespace Jaldeto.Tests
             Trace.Listeners.Remove(listener);
 
             Assert.True(File.Exists(Path.Combine(dir, "backup", "a.csv")));
-            Assert.True(File.Exists(Path.Combine(dir, "error", "b.csv")));
+            Assert.True(File.Exists(Path.Combine(dir, "backup", "b.csv")));
             Assert.True(File.Exists(Path.Combine(dir, "c.csv")));
             Assert.Contains("Have imported records (file 'a.csv') = 26. Have import warnings = 1.", trace.ToString());
             Assert.Contains("Cannot open file 'c.csv:", trace.ToString());
-            Assert.Equal("Imported: \"a.csv\"", app.Document.Protocol.Single()["ProtocolType"]);
+            Assert.Equal(new[] { "Imported: \"a.csv\"", "Imported: \"b.csv\"" }, app.Document.Protocol.Select(r => (string)r["ProtocolType"]).OrderBy(t => t));
             Assert.Equal(26, new PlantDocumentSystem().LoadRecordedValues(app.Document.Key, new DateTime(2024, 3, 7, 0, 5, 0), new DateTime(2024, 3, 7, 0, 30, 0), ValueBase.Tick).Count);
+
+            app.Document = null;   // without a document no importer is made: the file fails
+            app.AutoImport.ImportAllFiles();
+            Assert.True(File.Exists(Path.Combine(dir, "error", "c.csv")));
         }
 
         [Fact]

@@ -77,7 +77,7 @@ namespace Jaldeto.Tests
         }
 
         [Fact]
-        public void BatchImportMovesImportedFilesToBackupAndFailedOnesToErrorFolder()
+        public void BatchImportMovesImportedFilesToBackupAndTakesLongerLinesWhole()
         {
             string import = Directory.CreateDirectory(Path.Combine(dir, "in")).FullName;
             DataExchangeTests.MakeCsv(import, "a.csv");
@@ -85,7 +85,8 @@ namespace Jaldeto.Tests
 
             Assert.Equal(0, Run("/CMD:BatchImport /ImportDir:" + import + " /BackupDir:" + dir + "/bak /ErrorDir:" + dir + "/err", out string output));
             Assert.True(File.Exists(Path.Combine(dir, "bak", "a.csv")));
-            Assert.True(File.Exists(Path.Combine(dir, "err", "b.csv")));
+            Assert.Contains("b.csv: Adding 3 records to database... OK!", output);
+            Assert.True(File.Exists(Path.Combine(dir, "bak", "b.csv")));
             Assert.Empty(Directory.GetFiles(import));
         }
 

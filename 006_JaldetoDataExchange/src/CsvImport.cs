@@ -262,7 +262,7 @@ namespace Jaldeto.DataExchange
 					}
 				}
 			}
-			ApplyImportedValues(data);
+			if (m_RecValues is object) ApplyImportedValues(data);
 		}
 
 		private void InitRecValuesTable()
@@ -306,6 +306,7 @@ namespace Jaldeto.DataExchange
 				// ApplyImportedValues skips them without a message.
 				dVal = string.IsNullOrEmpty(org) ? double.NaN : this.ToDouble(org);
 				colName = "C" + (index + 1).ToString();
+				if (!m_RecValues.Columns.Contains(colName)) m_RecValues.AddColumn(colName);
 				row[colName] = double.IsNaN(dVal) ? Convert.DBNull : dVal;
 			}
 
