@@ -167,7 +167,7 @@ namespace Jaldeto.Facade.Calculation
 
         /// <summary>
         /// This emits one C# const declaration per constant, formatted with invariant culture so
-        /// the decimal point is always '.'. NaN values come out as "NaNd".
+        /// the decimal point is always '.'. NaN values come out as "double.NaN".
         /// </summary>
         public string BuildSourceCode(int indent)
         {
@@ -175,8 +175,9 @@ namespace Jaldeto.Facade.Calculation
             StringBuilder sb = new StringBuilder();
             foreach(string key in this.Keys)
             {
-                sb.AppendFormat("{0}private const double {1} = {2}d;",
-                    indentBlanks, key, this[key].Value.ToString(CultureInfo.InvariantCulture));
+                sb.AppendFormat("{0}private const double {1} = {2};",
+                    indentBlanks, key, double.IsNaN(this[key].Value) ? "double.NaN" :
+                    this[key].Value.ToString(CultureInfo.InvariantCulture) + "d");
                 sb.AppendLine();
             }
 
