@@ -120,7 +120,7 @@ namespace Jaldeto.Facade
 					parameter.Name						= reader.GetString(2);
 
                     string description = reader.GetString(3);
-                    if (description.Length > 0) parameter.Description = description;
+                    if (!string.IsNullOrEmpty(description)) parameter.Description = description;
 
 					parameter.ParamUnit					= reader.GetString(4);
 
