@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Jaldeto.Common;
+using Jaldeto.DataAccess;
 using Jaldeto.Facade;
 using Jaldeto.Facade.Calculation;
 using Jaldeto.Facade.ImportExport;
+using Moq;
 using Xunit;
 
 namespace Jaldeto.Tests
@@ -57,6 +59,15 @@ namespace Jaldeto.Tests
             Assert.Equal("Demo plant", system.GetPlantList()[DemoPlant].Name);
             Assert.Equal("OL1", doc.PlantOvenLines.Single().Key);
             Assert.Equal(3 * 144 * 13, doc.RecValue.Count);
+
+            // a document of an older parameter template loads for a user without the edit right, brought up to date in memory
+            doc.Param.FindByPrimaryKeys("cCH4gas", doc.PlantComponent.ComponentId)["SysUncertPercent"] = DBNull.Value;
+            var source = new Mock<DataAccessBase>();
+            source.Setup(d => d.LoadDocument(It.IsAny<PlantData>(), DemoPlant)).Callback<PlantData, Guid>((data, key) => data.Merge(doc));
+            Permissions.Current.Data.Permission.Single(p => p.Task == "editPlantDocs").Granted = false;
+            Permissions.Current.ApplyPermissions();
+            TestEnv.WithDataSource(source.Object, () =>
+                Assert.False(system.LoadPlantDocument(DemoPlant).Param.FindByPrimaryKeys("cCH4gas", doc.PlantComponent.ComponentId).IsSysUncertPercentNull()));
         }
 
         [Fact]

@@ -467,13 +467,14 @@ namespace Jaldeto.Facade
 			PlantData.ParamRow paramRow = doc.Param.FindByPrimaryKeys( "cCH4gas", doc.PlantComponent.ComponentId );
 			// A missing SysUncertPercent on cCH4gas marks a document written with an older
 			// parameter template. Both uncertainty fields are refilled and the document is saved
-			// at once. This save needs EditPlantDocs, so loading such a document without that
-			// right throws.
+			// at once. This save needs EditPlantDocs, so without that right the document is only
+			// updated in memory.
 			if( paramRow != null && paramRow.IsSysUncertPercentNull() )
 			{
 				ParamTemplate.Current.UpdateParameter( doc, "SysUncertPercent" );
 				ParamTemplate.Current.UpdateParameter( doc, "UncertFactor" );
-				SavePlantDocument( doc );
+				if( perms.EditPlantDocs )
+					SavePlantDocument( doc );
 			}
 		}
 
