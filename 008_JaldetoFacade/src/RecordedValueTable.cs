@@ -78,7 +78,7 @@ namespace Jaldeto.Facade
 			// Only a '(' after the first character starts a function call; the text between it and
 			// the last character is taken as the argument list, so "AVG(x, 3)" gives func "AVG"
 			// and "x, 3". The closing parenthesis is assumed to be last.
-			if (startPar > 0)
+			if (startPar > 0 && Regex.IsMatch(expression.Substring(0, startPar).Trim(), "^[a-zA-Z_][a-zA-Z0-9_]*$"))
 			{
 				func = expression.Substring(0, startPar).Trim();
 				expression = expression.Substring(startPar + 1, expression.Length - startPar - 2);
