@@ -114,7 +114,7 @@ namespace Jaldeto.Facade
 
 				if (!double.IsNaN(value = ToDouble(reader.GetValue(6))))
 					param.DefValue				= value;
-                param.UseDefValue               = !param.IsDefUncertNull();
+                param.UseDefValue               = !param.IsDefValueNull();
 				param.AccessGroup				= "?";
 
 				if (!param.IsDefValueNull() && !param.IsDefUncertNull())
