@@ -309,6 +309,15 @@ namespace Jaldeto.WipClient
 		{
 			if( disposing )
 			{
+				WipClient.Current.DocumentChanged -= new EventHandler(CurrentDocumentChanged);
+
+				WipClient.Current.PlantConfigChanged -= new EventHandler(PlantConfigChanged);
+
+				if(m_ParamConfig != null)
+				{
+					m_ParamConfig.ColumnChanged -= new System.Data.DataColumnChangeEventHandler(m_ParamConfig_ColumnChanged);
+				}
+
 				if (components != null) 
 				{
 					components.Dispose();
