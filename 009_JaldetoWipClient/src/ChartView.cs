@@ -94,7 +94,7 @@ namespace Jaldeto.WipClient
       m_TemplateSeries.Visible = false;
 			
 			
-      UpdateChartLayout();
+      CurrentDocumentChanged(this, EventArgs.Empty);
 
     }
 
