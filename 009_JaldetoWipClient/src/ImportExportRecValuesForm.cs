@@ -443,6 +443,7 @@ namespace Jaldeto.WipClient
 			{
 				string msg = string.Format("Error creating import processor '{0}'!", row.ImportDefType);
 				FWTrace.TraceException(exc, msg);
+				importProcessor = null;
 			}
 			return importProcessor;
 		}
@@ -875,6 +876,7 @@ namespace Jaldeto.WipClient
 			{
 				string msg = string.Format("Error creating export processor '{0}'!", row.ExportDefType);
 				FWTrace.TraceException(exc, msg);
+				exportProcessor = null;
 			}
 			return exportProcessor;
 		}
