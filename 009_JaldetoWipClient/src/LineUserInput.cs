@@ -464,7 +464,28 @@ namespace Jaldeto.WipClient
 			if (!ValidateAdjRow(gridAdj.GetRow()))
 			{
 				e.Cancel = true;
+				return;
 			}
+
+			// Check for double rows
+			Janus.Windows.GridEX.GridEXRow row = gridAdj.GetRow();
+			if (HasOtherAdjRow(row, GetAdjRecTime(row)))
+			{
+				WipClient.ShowWarning("Can't add row with same date and time twice!\r\nPress 'ESC' to cancel edit.",
+					HelpId.NoHelpAvailiable, this);
+				e.Cancel = true;
+			}
+		}
+
+		private bool HasOtherAdjRow(Janus.Windows.GridEX.GridEXRow row, DateTime dateTime)
+		{
+			foreach (Janus.Windows.GridEX.GridEXRow geRow in gridAdj.GetRows())
+			{
+				if (geRow.RowType == Janus.Windows.GridEX.RowType.Record && geRow.RowIndex != row.RowIndex &&
+						GetAdjRecTime(geRow) == dateTime)
+					return true;
+			}
+			return false;
 		}
 
 		private void gridAdj_RowEditCanceled(object sender, Janus.Windows.GridEX.RowActionEventArgs e)
