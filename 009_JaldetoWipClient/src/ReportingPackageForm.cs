@@ -104,7 +104,7 @@ namespace Jaldeto.WipClient
 
             // Only dated adjustment rows from the earlier pack are carried over. Undated rows come
             // back through AddParameter instead.
-            string filter = String.Format("ComponentId = {0} AND (RecDate NOT IS NULL)", compId);
+            string filter = String.Format("ComponentId = {0} AND (RecDate IS NOT NULL)", compId);
             foreach (ReportPackData.UserInputRow adjustmentRow in m_Doc.ReportPackData.UserInput.Select(filter))
                 AddUserInputRow(adjustmentRow);
         }
