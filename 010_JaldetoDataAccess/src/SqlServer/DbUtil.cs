@@ -15,33 +15,36 @@ namespace Jaldeto.DataAccess.SqlServer
         /// </summary>
         internal static DbVersionInfo QueryDbVessionInfo(SqlConnection connection, SqlTransaction transaction)
         {
-            SqlCommand cmd = CreateCommand(connection, transaction);
-            cmd.CommandText = "Select Name, SValue FROM SysVars WHERE (Name='DBVerMajor') OR (Name='DBVerMinor')";
-            SqlDataReader rd = cmd.ExecuteReader();
-
             String name, sValue;
 
             String minorVer = String.Empty;
             String majorVer = String.Empty;
 
-            while (rd.Read())
+            using (SqlCommand cmd = CreateCommand(connection, transaction))
             {
-                object o;
-                o = rd["Name"];
-                // A NULL column value is not a string, so it becomes empty.
-                name = o is String ? (String)o : String.Empty;
-                o = rd["SValue"];
-                sValue = o is String ? (String)o : String.Empty;
-                name = name.Trim();
-                sValue = sValue.Trim();
-                // Names are matched ignoring case, whatever the database collation is.
-                if (String.Equals(name, "DBVerMajor", StringComparison.InvariantCultureIgnoreCase))
+                cmd.CommandText = "Select Name, SValue FROM SysVars WHERE (Name='DBVerMajor') OR (Name='DBVerMinor')";
+                using (SqlDataReader rd = cmd.ExecuteReader())
                 {
-                    majorVer = sValue;
-                }
-                if (String.Equals(name, "DBVerMinor", StringComparison.InvariantCultureIgnoreCase))
-                {
-                    minorVer = sValue;
+                    while (rd.Read())
+                    {
+                        object o;
+                        o = rd["Name"];
+                        // A NULL column value is not a string, so it becomes empty.
+                        name = o is String ? (String)o : String.Empty;
+                        o = rd["SValue"];
+                        sValue = o is String ? (String)o : String.Empty;
+                        name = name.Trim();
+                        sValue = sValue.Trim();
+                        // Names are matched ignoring case, whatever the database collation is.
+                        if (String.Equals(name, "DBVerMajor", StringComparison.InvariantCultureIgnoreCase))
+                        {
+                            majorVer = sValue;
+                        }
+                        if (String.Equals(name, "DBVerMinor", StringComparison.InvariantCultureIgnoreCase))
+                        {
+                            minorVer = sValue;
+                        }
+                    }
                 }
             }
             // For example, DBVerMajor "1" and DBVerMinor "2" give the string "1.2".
@@ -55,18 +58,21 @@ namespace Jaldeto.DataAccess.SqlServer
         internal static String GetSysVar(String name, SqlConnection connection, SqlTransaction transaction)
         {
 
-            SqlCommand cmd = CreateCommand(connection, transaction);
-            cmd.CommandText = "Select Name, SValue FROM SysVars WHERE (Name=@Name)";
-            cmd.Parameters.AddWithValue("@Name", name ?? String.Empty);
-            SqlDataReader rd = cmd.ExecuteReader();
-
             string sValue = null;
 
-            while (rd.Read())
+            using (SqlCommand cmd = CreateCommand(connection, transaction))
             {
-                object o = rd["SValue"];
-                sValue = o is String ? (String)o : String.Empty;
-                sValue = sValue.Trim();
+                cmd.CommandText = "Select Name, SValue FROM SysVars WHERE (Name=@Name)";
+                cmd.Parameters.AddWithValue("@Name", name ?? String.Empty);
+                using (SqlDataReader rd = cmd.ExecuteReader())
+                {
+                    while (rd.Read())
+                    {
+                        object o = rd["SValue"];
+                        sValue = o is String ? (String)o : String.Empty;
+                        sValue = sValue.Trim();
+                    }
+                }
             }
 
             return sValue;
