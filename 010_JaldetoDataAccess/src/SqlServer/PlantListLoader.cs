@@ -15,8 +15,8 @@ namespace Jaldeto.DataAccess.SqlServer
         {
 
 
-            SqlCommand cmd = GetCommand(connection, transaction);
-            SqlDataReader rd = cmd.ExecuteReader();
+            using (SqlCommand cmd = GetCommand(connection, transaction))
+            using (SqlDataReader rd = cmd.ExecuteReader())
 
             while (rd.Read())
             {
