@@ -330,12 +330,12 @@ namespace Jaldeto.Reports
       private object[] GetMethodArgs(string macroText)
       {
          List<object> arrArgs = new List<object>();
-         int idxPickle = macroText.IndexOf('(');
-         int idxPickleClose = macroText.LastIndexOf(')');
-         if ((idxPickle > 0) && (idxPickleClose > idxPickle))
+         int idxParOpen = macroText.IndexOf('(');
+         int idxParClose = macroText.LastIndexOf(')');
+         if ((idxParOpen > 0) && (idxParClose > idxParOpen))
          {
-            arrArgs.Add(macroText.Substring(0, idxPickle).Trim());
-            foreach (string s in StringUtil.SplitArguments(macroText.Substring(idxPickle + 1, idxPickleClose - idxPickle - 1)))
+            arrArgs.Add(macroText.Substring(0, idxParOpen).Trim());
+            foreach (string s in StringUtil.SplitArguments(macroText.Substring(idxParOpen + 1, idxParClose - idxParOpen - 1)))
                arrArgs.Add(s.Trim());
          }
          else

@@ -516,12 +516,12 @@ namespace Jaldeto.Reports
         private string[] GetMethodArgs(string expression)
         {
             List<string> lstArgs = new List<string>();
-            int iNameStart = expression.IndexOf('(');
-            int iNameEnd = expression.LastIndexOf(')');
-            if (iNameStart > 0 && iNameEnd > iNameStart)
+            int iParOpen = expression.IndexOf('(');
+            int iParClose = expression.LastIndexOf(')');
+            if (iParOpen > 0 && iParClose > iParOpen)
             {
-                lstArgs.Add(expression.Substring(0, iNameStart).Trim());
-                foreach (string arg in StringUtil.SplitArguments(expression.Substring(iNameStart + 1, iNameEnd - iNameStart - 1)))
+                lstArgs.Add(expression.Substring(0, iParOpen).Trim());
+                foreach (string arg in StringUtil.SplitArguments(expression.Substring(iParOpen + 1, iParClose - iParOpen - 1)))
                 {
                     lstArgs.Add(arg.Trim());
                 }

@@ -24,7 +24,7 @@ namespace Jaldeto.WipClient {
 		/// </summary>
 		private void InitializeComponent() {
 			Janus.Windows.GridEX.GridEXLayout docGrid_DesignTimeLayout = new Janus.Windows.GridEX.GridEXLayout();
-			System.ComponentModel.ComponentResourceManager form = new System.ComponentModel.ComponentResourceManager(typeof(AdminPlantDocsForm));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AdminPlantDocsForm));
 			this.btnDelRecValues = new Janus.Windows.EditControls.UIButton();
 			this.btnDelDoc = new Janus.Windows.EditControls.UIButton();
 			this.docGrid = new Janus.Windows.GridEX.GridEX();
@@ -61,7 +61,7 @@ namespace Jaldeto.WipClient {
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
 			this.docGrid.ColumnAutoResize = true;
-			docGrid_DesignTimeLayout.LayoutString = form.GetString("docGrid_DesignTimeLayout.LayoutString");
+			docGrid_DesignTimeLayout.LayoutString = resources.GetString("docGrid_DesignTimeLayout.LayoutString");
 			this.docGrid.DesignTimeLayout = docGrid_DesignTimeLayout;
 			this.docGrid.GroupByBoxVisible = false;
 			this.docGrid.Location = new System.Drawing.Point(1, 1);

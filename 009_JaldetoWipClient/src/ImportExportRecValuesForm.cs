@@ -894,12 +894,12 @@ namespace Jaldeto.WipClient
 		{
 			try
 			{
-				string FilePath = System.IO.Path.GetDirectoryName(m_txtExportSource.Text);
+				string directory = System.IO.Path.GetDirectoryName(m_txtExportSource.Text);
 				// Returns the folder only if it exists. Otherwise, or when the path cannot be
 				// parsed, the Personal folder is used.
-				if (System.IO.Directory.Exists(FilePath))
+				if (System.IO.Directory.Exists(directory))
 				{
-					return FilePath;
+					return directory;
 				}
 			}
 			catch

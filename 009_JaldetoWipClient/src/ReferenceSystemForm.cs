@@ -156,7 +156,7 @@ namespace Jaldeto.WipClient
             }
 		}
 		
-		private void ReferenceSystemTestForm_FormClosing(object sender, FormClosingEventArgs e)
+		private void ReferenceSystemForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
             // Cancel form closing if active operation
 			if (this.bgWorker.IsBusy)
@@ -426,21 +426,21 @@ namespace Jaldeto.WipClient
         	ReportPackData.ReportPackRow rpRow = this._refSystem.PlantDoc.ReportPackData.ReportPack[0];
             ManualInput manualInputs = new ManualInput(this._refSystem.PlantDoc, rpRow);
         	
-            ReportCalculator2012 builder = new ReportCalculator2012(this._refSystem.PlantDoc, manualInputs, Properties.Settings.Default.UseCompiler, true);
+            ReportCalculator2012 calculator = new ReportCalculator2012(this._refSystem.PlantDoc, manualInputs, Properties.Settings.Default.UseCompiler, true);
         	// The handler is removed in finally so the calculator holds no reference to this form
         	// after the run, even on failure.
         	try
 			{
-				builder.Progress += ReportBuilder_Progress;
-				return builder.CalculateReport(steps, period, debug);
+				calculator.Progress += Calculator_Progress;
+				return calculator.CalculateReport(steps, period, debug);
 			}
 			finally
 			{
-				builder.Progress -= ReportBuilder_Progress;
+				calculator.Progress -= Calculator_Progress;
 			}
         }
 
-        private void ReportBuilder_Progress(object sender, ProgressEventArgs args)
+        private void Calculator_Progress(object sender, ProgressEventArgs args)
         {
             // Calculator progress is a fraction. For example, 0.42 becomes 42, and values outside
             // 0 to 1 are clamped to 0..100.
@@ -534,26 +534,26 @@ namespace Jaldeto.WipClient
         private void ExportCalculationResults()
         {
             // The default folder is created first so the folder dialog can open there.
-            string tempPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            tempPath = Path.Combine(tempPath, "Jaldeto\\TestResults");
+            string exportPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            exportPath = Path.Combine(exportPath, "Jaldeto\\TestResults");
             
-            if (!Directory.Exists(tempPath))
+            if (!Directory.Exists(exportPath))
             {
-                Directory.CreateDirectory(tempPath);
+                Directory.CreateDirectory(exportPath);
             }
             
-            this.fbDialog.SelectedPath = tempPath;
+            this.fbDialog.SelectedPath = exportPath;
             if (this.fbDialog.ShowDialog(this) != DialogResult.OK)
                 return;
             
-            tempPath = this.fbDialog.SelectedPath;
+            exportPath = this.fbDialog.SelectedPath;
 			// Each plant gets its own subfolder, named from the trimmed plant name and passed
 			// through BuildValidPath.
-			tempPath = FileSystem.BuildValidPath(tempPath + @"\" + this._refSystem.PlantDoc.PlantName.Trim());
+			exportPath = FileSystem.BuildValidPath(exportPath + @"\" + this._refSystem.PlantDoc.PlantName.Trim());
             
-            if (!Directory.Exists(tempPath))
+            if (!Directory.Exists(exportPath))
             {
-                Directory.CreateDirectory(tempPath);
+                Directory.CreateDirectory(exportPath);
             }
 
             try
@@ -564,8 +564,8 @@ namespace Jaldeto.WipClient
                 this.Cursor = Cursors.WaitCursor;
                 // Folder and file prefix A hold the reference result, B the recalculation, both
                 // written with the reference plant document.
-                this.ExportReportData(this._refSystem.PlantDoc, this._refSystem.ReportData, Path.Combine(tempPath, "A"), "A-");
-                this.ExportReportData(this._refSystem.PlantDoc, this._CalculatedData, Path.Combine(tempPath, "B"), "B-");
+                this.ExportReportData(this._refSystem.PlantDoc, this._refSystem.ReportData, Path.Combine(exportPath, "A"), "A-");
+                this.ExportReportData(this._refSystem.PlantDoc, this._CalculatedData, Path.Combine(exportPath, "B"), "B-");
             }
             finally
             {
@@ -575,7 +575,7 @@ namespace Jaldeto.WipClient
             
             // The folder opens only after both exports succeed; any export exception propagates to
             // the button handler first.
-            OpenPathInExplorer(tempPath);
+            OpenPathInExplorer(exportPath);
         }
 
         private void ExportReportData(PlantDocument doc, ReportData repData, string dir, string prefix)
@@ -1187,7 +1187,7 @@ namespace Jaldeto.WipClient
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Reference System Tests";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ReferenceSystemTestForm_FormClosing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ReferenceSystemForm_FormClosing);
 			this.tabExport.ResumeLayout(false);
 			this.tabCompare.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.grid)).EndInit();

@@ -222,9 +222,9 @@ namespace Jaldeto.Reports.Chart
             }
 
             if(regKey == null){ return false; }
-            bool b = GrantFullAccess(regKey);
+            bool granted = GrantFullAccess(regKey);
             regKey.Close();
-            return b;
+            return granted;
         }
         private bool GrantFullAccess(RegistryKey key)
         {

@@ -205,12 +205,12 @@ namespace Jaldeto.DataExchange.CalcExport
 
         internal bool SaveConfig()
         {
-            byte[] boxed = SerializeConfig();
-            if (boxed == null)
+            byte[] config = SerializeConfig();
+            if (config == null)
                 return false;
             else
             {
-                m_ExportDefRow.Config = boxed;
+                m_ExportDefRow.Config = config;
                 return true;
             }
         }
@@ -258,7 +258,7 @@ namespace Jaldeto.DataExchange.CalcExport
                 fileName = m_Config.DefDataDest;
 
             // Checked before the tokens are replaced, because afterwards the placeholder is gone.
-            bool iSheetSet = (fileName.IndexOf("${sheet}") >= 0);
+            bool isSheetSet = (fileName.IndexOf("${sheet}") >= 0);
 
             // Every time token comes from one DateTime.Now, so date and time parts cannot disagree
             // within a single name; files of one run can still differ in their seconds or
@@ -286,7 +286,7 @@ namespace Jaldeto.DataExchange.CalcExport
             string name = Path.GetFileNameWithoutExtension(fileName);
             // Without a ${sheet} token the sheet name is appended, e.g. "out.csv" with sheet
             // "Data" becomes "out (Data).csv".
-            if (!iSheetSet && !string.IsNullOrEmpty(sheet))
+            if (!isSheetSet && !string.IsNullOrEmpty(sheet))
                 name = string.Format("{0} ({1})", name, sheet);
             // A template without an extension gets ".csv", so a name with no dot always ends up as
             // a CSV file.

@@ -196,11 +196,11 @@ namespace Jaldeto.Cmd.Util.Command
 				{
 					// "/Key:value" or "-Key:value": the key is trimmed, one leading '/' or '-' is
 					// removed, and a key with no colon gets an empty value.
-					string[] temp = sArg.Split(new char[] { ':' }, 2);
-					string sKey = temp[0].Trim();
+					string[] parts = sArg.Split(new char[] { ':' }, 2);
+					string sKey = parts[0].Trim();
 					if (sKey.StartsWith("/") || sKey.StartsWith("-"))
 						sKey = sKey.Substring(1);
-					string sValue = temp.Length < 2 ? string.Empty : temp[1].Trim();
+					string sValue = parts.Length < 2 ? string.Empty : parts[1].Trim();
 
 					InitParamProperties(sKey.ToUpper(), sValue);
 				}

@@ -452,9 +452,9 @@ namespace Jaldeto.Cmd.Util.Command
             try
             {
                 var mm = new Jaldeto.Facade.ImportExport.ModuleManager();
-                var ep = mm.CreateImportProcessor(idefRow.ImportDefType);
-                ep.Init(Document, idefRow);
-                return ep;
+                var ip = mm.CreateImportProcessor(idefRow.ImportDefType);
+                ip.Init(Document, idefRow);
+                return ip;
             }
             catch (Exception exc)
             {

@@ -411,12 +411,12 @@ namespace Jaldeto.Facade.Calculation
                 aFactor = paramRow.UncertFactor;
             }
 
-            double tmp = daysInPeriod;
+            double days = daysInPeriod;
             // Periods shorter than one day count as one day, so the division never goes by zero or
             // a fraction.
-            if (tmp < 1)
+            if (days < 1)
             {
-                tmp = 1;
+                days = 1;
             }
             defUncertPercent = defUncertPercent * defUncertPercent;
             sysUncertPercent = sysUncertPercent * sysUncertPercent;
@@ -433,7 +433,7 @@ namespace Jaldeto.Facade.Calculation
             }
             else
             {
-                y = Math.Sqrt(sysUncertPercent + (defUncertPercent - sysUncertPercent) * (aFactor + (1 - aFactor) / tmp));
+                y = Math.Sqrt(sysUncertPercent + (defUncertPercent - sysUncertPercent) * (aFactor + (1 - aFactor) / days));
             }
 
             return y;
