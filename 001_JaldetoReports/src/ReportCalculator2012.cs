@@ -653,7 +653,7 @@ namespace Jaldeto.Reports
             foreach (string key in calcResult.Vars.Keys)
             {
                 Variable v = calcResult.Vars[key];
-                ReportLineData.CommonNLDRRow dr = (ReportLineData.CommonNLDRRow)dt.NewCommonNLDRRow();
+                ReportLineData.CommonNLDRRow dr = dt.NewCommonNLDRRow();
                 dr.Key = key;
                 // Each variable gets a row even when the calculation failed or the average is
                 // null. Only the key is set in that case.
@@ -674,7 +674,7 @@ namespace Jaldeto.Reports
             foreach (string key in calcResult.Vars.Keys)
             {
                 Variable v = calcResult.Vars[key];
-                ReportLineData.CommonRow dr = (ReportLineData.CommonRow)dt.NewCommonRow();
+                ReportLineData.CommonRow dr = dt.NewCommonRow();
                 dr.Key = key;
                 if (calcResult.Success && !v.Value.IsAvgNull)
                 {

@@ -282,7 +282,7 @@ namespace Jaldeto.DataExchange
                 // Deletes all existing mappings of this definition before the defaults are
                 // rebuilt.
                 foreach (DataRow r in importRefTbl.Select(rowFilter))
-                    ((PlantData.ImportRefRow)r).Delete();
+                    r.Delete();
 
                 // add import refs
                 const int refColOffset = 2;

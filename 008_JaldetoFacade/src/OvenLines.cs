@@ -178,7 +178,7 @@ namespace Jaldeto.Facade
 			string filter = "ComponentId = " + componentId.ToString();
 			foreach (DataRow dr in doc.Property.Select(filter))
 			{
-                ((PlantData.PropertyRow)dr).Delete();
+                dr.Delete();
 			}
 		}
 

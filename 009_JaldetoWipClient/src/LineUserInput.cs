@@ -117,7 +117,7 @@ namespace Jaldeto.WipClient
                 if (geRow.RowType == Janus.Windows.GridEX.RowType.Record)
                 {
                     ReportPackData.UserInputRow uiRow =
-                        (ReportPackData.UserInputRow)m_Data.UserInput.FindByAutoId((int)geRow.Cells["AutoId"].Value);
+                        m_Data.UserInput.FindByAutoId((int)geRow.Cells["AutoId"].Value);
 
                     AvgValue av = (AvgValue)geRow.Cells["AvgValue"].Value;
                     // Only the average is copied back to NumValue.
@@ -204,7 +204,7 @@ namespace Jaldeto.WipClient
             bool isRowValid = true;
 
             ReportPackData.UserInputRow uiRow =
-                (ReportPackData.UserInputRow)m_Data.UserInput.FindByAutoId((int)geRow.Cells["AutoId"].Value);
+                m_Data.UserInput.FindByAutoId((int)geRow.Cells["AutoId"].Value);
 
             // Get the corresponding parameter row
             PlantData.ParamRow paramRow =

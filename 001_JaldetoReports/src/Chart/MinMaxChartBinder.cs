@@ -201,8 +201,8 @@ namespace Jaldeto.Reports.Chart
 		{
 			double _HvtotE2;
 			double _HvtotE3;
-			_HvtotE2 = (double)(Math.Pow(_HvtotE,2));
-			_HvtotE3 = (double)(Math.Pow(_HvtotE,3));
+			_HvtotE2 = Math.Pow(_HvtotE,2);
+			_HvtotE3 = Math.Pow(_HvtotE,3);
 			
 			return (-9.37E-13 *_HvtotE3)+(3.16E-08 *_HvtotE2)+0.00226 *  _HvtotE + 4.45;
 		}
@@ -211,8 +211,8 @@ namespace Jaldeto.Reports.Chart
 		{
 			double _HvtotE2;
 			double _HvtotE3;
-			_HvtotE2 = (double)(Math.Pow(_HvtotE,2));
-			_HvtotE3 = (double)(Math.Pow(_HvtotE,3));			
+			_HvtotE2 = Math.Pow(_HvtotE,2);
+			_HvtotE3 = Math.Pow(_HvtotE,3);			
 			return (-1.23E-12 *_HvtotE3)+(6.45E-08 *_HvtotE2)+0.00141 *  _HvtotE + 7.22;
 		}
 
@@ -220,8 +220,8 @@ namespace Jaldeto.Reports.Chart
 		{
 			double _HvtotE2;
 			double _HvtotE3;
-			_HvtotE2 = (double)(Math.Pow(_HvtotE,2));
-			_HvtotE3 = (double)(Math.Pow(_HvtotE,3));
+			_HvtotE2 = Math.Pow(_HvtotE,2);
+			_HvtotE3 = Math.Pow(_HvtotE,3);
 			return (2.71E-12*_HvtotE3)+(-5.01E-07*_HvtotE2)+3.32E-02 * _HvtotE + 1.88E+01;
 		}
 
@@ -229,8 +229,8 @@ namespace Jaldeto.Reports.Chart
 		{
 			double _HvtotE2;
 			double _HvtotE3;
-			_HvtotE2 = (double)(Math.Pow(_HvtotE,2));
-			_HvtotE3 = (double)(Math.Pow(_HvtotE,3));
+			_HvtotE2 = Math.Pow(_HvtotE,2);
+			_HvtotE3 = Math.Pow(_HvtotE,3);
 			return (1.03E-11*_HvtotE3)+(-3.04E-07*_HvtotE2)+2.04E-02*_HvtotE + 7.44E+01;
 		}
 

@@ -232,12 +232,12 @@ namespace Jaldeto.Facade.Calculation
             // by ReOrderCols.
             for (int i = 0; i < y0.RowCount; i++)
             {
-                UnknownVars[i].Value.Avg = (double)y0[i, 0];
+                UnknownVars[i].Value.Avg = y0[i, 0];
             }
 
             for (int i = 0; i < xn.RowCount; i++)
             {
-                KnownVars[i].Value.Avg = (double)xn[i, 0];
+                KnownVars[i].Value.Avg = xn[i, 0];
             }
         }
 
@@ -249,12 +249,12 @@ namespace Jaldeto.Facade.Calculation
             for (int i = 0; i < Qy0.RowCount; i++)
             {
                 // Only the diagonal variances are used; covariances of the results are discarded.
-                UnknownVars[i].Value.Uncert = Math.Sqrt((double)Qy0[i, i]);
+                UnknownVars[i].Value.Uncert = Math.Sqrt(Qy0[i, i]);
             }
 
             for (int i = 0; i < Qxn.RowCount; i++)
             {
-                KnownVars[i].Value.Uncert = Math.Sqrt((double)Qxn[i, i]);
+                KnownVars[i].Value.Uncert = Math.Sqrt(Qxn[i, i]);
             }
         }
 

@@ -340,7 +340,7 @@ namespace Jaldeto.Facade.Calculation
         {
             // The minimum is CalcObservPeriod / RecordingInterval, rounded down. For example, 60 /
             // 10 gives 6 records.
-            int minRecords = (int)JaldetoConfig.System.CalcObservPeriod / JaldetoConfig.System.RecordingInterval;
+            int minRecords = JaldetoConfig.System.CalcObservPeriod / JaldetoConfig.System.RecordingInterval;
             if (data.Rows.Count < minRecords)
             {
                 AddError(string.Format("Only {0} records are available. At least {1} records are required!",
