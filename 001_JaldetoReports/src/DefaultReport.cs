@@ -147,8 +147,7 @@ namespace Jaldeto.Reports
 				Path.GetDirectoryName( m_reportProcessor.Info.Template ),
 				name );
 
-			ChartImageBuilder builder = new ChartImageBuilder();
-			return builder.BuildImage( m_plantDoc, m_Data, chartTemplateName, defLineKey, width, height );
+			return new ChartImageBuilder().BuildImage( m_plantDoc, m_Data, chartTemplateName, defLineKey, width, height );
 		}
 
 		private String[] IterateOvenLines( string templateName )
@@ -190,8 +189,7 @@ namespace Jaldeto.Reports
 								Path.GetDirectoryName( m_reportProcessor.Info.Template ),
 								arguments[0].Trim() );
 
-			CheckFailedTable builder = new CheckFailedTable( m_Data, template, arguments[1].Trim() );
-			return builder.BuildTable();
+			return new CheckFailedTable( m_Data, template, arguments[1].Trim() ).BuildTable();
 		}
 
 		private string BuildTextModule( string textModuleKey )

@@ -33,8 +33,7 @@ namespace Jaldeto.WipClient
 
              // The start defaults to seven days before today. For example, today 10.05. gives
              // 03.05. The end picker keeps its default value.
-             DateTime dt = DateTime.Now.Date;
-            dtpStartDate.Value = dt.AddDays(-7);
+            dtpStartDate.Value = DateTime.Now.Date.AddDays(-7);
 
             if(Document != null)
             {

@@ -258,8 +258,7 @@ namespace Jaldeto.WipClient
 
 		private bool PromptEditSetting()
 		{
-			DialogResult result = WipClient.ShowYesNoQuestion(StringResources.MsgPromptEditImportSettings, MessageType.Warning, HelpId.NoHelpAvailiable, this);
-			return (result == DialogResult.Yes);
+			return WipClient.ShowYesNoQuestion(StringResources.MsgPromptEditImportSettings, MessageType.Warning, HelpId.NoHelpAvailiable, this) == DialogResult.Yes;
 		}
 
 		/// <summary>
@@ -535,8 +534,7 @@ namespace Jaldeto.WipClient
 				{
 					return;
 				}
-				bool changed = importProcessor.ShowConfigDialog(this.Document, this);
-				if (changed == true)
+				if (importProcessor.ShowConfigDialog(this.Document, this))
 				{
 					_app.SaveDocument();
 				}
@@ -659,9 +657,7 @@ namespace Jaldeto.WipClient
 			else if (res.ResultCode == ResultCode.Ok)
 			{
 				//write information about next steps to the user
-				string msgNext = "Export of calculation results succeeded.";
-
-				string msg = msgNext + Environment.NewLine + sb.ToString();
+				string msg = "Export of calculation results succeeded." + Environment.NewLine + sb.ToString();
 				WipClient.ShowMessageBox(MessageType.Info, msg, HelpId.NoHelpAvailiable, MessageBoxButtons.OK, false, new System.Drawing.Size(500, 230), this);
 				return true;
 			}
@@ -984,8 +980,7 @@ namespace Jaldeto.WipClient
 				{
 					return;
 				}
-				bool apply = exportProcessor.ShowConfigDialog(this.Document, this);
-				if (apply)
+				if (exportProcessor.ShowConfigDialog(this.Document, this))
 				{
 					_app.SaveDocument();
 				}

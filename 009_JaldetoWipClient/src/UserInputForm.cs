@@ -54,8 +54,7 @@ namespace Jaldeto.WipClient
         {
             PopulateComponentCombo();
 
-            DateTime dt = System.DateTime.Now.Date;
-            dtpStartDate.Value = dt.AddDays(-3);
+            dtpStartDate.Value = System.DateTime.Now.Date.AddDays(-3);
 
             ReQuery();
         }

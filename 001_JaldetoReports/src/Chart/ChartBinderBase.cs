@@ -163,8 +163,7 @@ namespace Jaldeto.Reports.Chart
 
         public static ChartBinderBase Create(NChart chart, string templatePath, string defLineKey)
         {
-            ChartTemplate template = ChartTemplate.CreateFromFile(templatePath);
-            return Create(chart, template.Bindings, defLineKey);
+            return Create(chart, ChartTemplate.CreateFromFile(templatePath).Bindings, defLineKey);
         } 
 
         /// <summary>

@@ -62,8 +62,7 @@ namespace Jaldeto.Cmd.Util.Command
 				WindowsIdentity id = WindowsIdentity.GetCurrent();
 				if (id == null)
 					return false;
-				WindowsPrincipal principle = new WindowsPrincipal(id);
-				return principle.IsInRole(WindowsBuiltInRole.Administrator);
+				return new WindowsPrincipal(id).IsInRole(WindowsBuiltInRole.Administrator);
 			}
 		}
 

@@ -239,8 +239,7 @@ namespace Jaldeto.Facade.Calculation
 
         private static string GetAssemblyPath()
         {
-            FileInfo fi = new FileInfo(typeof(Compiler).Assembly.Location);
-            return fi.DirectoryName;
+            return new FileInfo(typeof(Compiler).Assembly.Location).DirectoryName;
         }
     }
     #endregion

@@ -31,9 +31,7 @@ namespace Jaldeto.Facade.Calculation
             get
             {
                 // A LastDate before FirstDate gives negative minutes.
-                TimeSpan ts = new TimeSpan(LastDate.Ticks - FirstDate.Ticks);
-
-                return ts.TotalMinutes;
+                return new TimeSpan(LastDate.Ticks - FirstDate.Ticks).TotalMinutes;
             }
         }
 

@@ -260,8 +260,7 @@ namespace Jaldeto.Facade.Calculation
                     // least 1 day.
                     u = CalculatorBase.GetUncertInPercent(pRow, dayDiff) * a;
 
-                    Variable v = new Variable(pRow, new AvgValue(a, u), false);
-                    this.Add(pRow.ParamKey, v);
+                    this.Add(pRow.ParamKey, new Variable(pRow, new AvgValue(a, u), false));
                 }
             }
 
@@ -293,8 +292,7 @@ namespace Jaldeto.Facade.Calculation
                 AvgValue val = PlantDocSystem.QueryDefaultTotalValue(
                     m_Doc, firstDate, lastDate, paramRow, m_Line.ComponentId, m_UseCachedRecValues);
 
-                Variable v = new Variable(paramRow, val, false);
-                this.Add(paramRow.ParamKey, v);
+                this.Add(paramRow.ParamKey, new Variable(paramRow, val, false));
             }
 
             return true;

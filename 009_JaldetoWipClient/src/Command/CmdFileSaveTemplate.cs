@@ -39,8 +39,7 @@ namespace Jaldeto.WipClient.Command
 
             try
             {
-                PlantDocumentSystem pds = new PlantDocumentSystem();
-                pds.SaveTemplate(app.Document, fileName);
+                new PlantDocumentSystem().SaveTemplate(app.Document, fileName);
             }
             catch (Exception ex)
             {

@@ -37,8 +37,7 @@ namespace Jaldeto.WipClient.Command
             ProgressInfo progress = app.ShowStatus("Importing report package...", 0);
             try
             {
-                ReportPackageSystem rps = new ReportPackageSystem();
-                rps.ImportReportPackage(fileName);
+                new ReportPackageSystem().ImportReportPackage(fileName);
                 app.ShowStatus(progress);
             }
             catch (Exception ex)

@@ -124,10 +124,7 @@ namespace Jaldeto.DataAccess.SqlServer
             cmd.Parameters.AddWithValue("@Name", name ?? String.Empty);
 
             // COUNT(*) returns an int, so the direct cast holds.
-            int retVal = (int)cmd.ExecuteScalar();
-            bool res = retVal > 0;
-
-            return res;
+            return (int)cmd.ExecuteScalar() > 0;
         }
 
         private static SqlCommand CreateCommand(SqlConnection connection, SqlTransaction transaction)
