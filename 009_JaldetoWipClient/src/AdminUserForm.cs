@@ -532,7 +532,7 @@ namespace Jaldeto.WipClient
 			}
 
 			//special case admin group
-			if (groupRow.GroupId == 1)
+			if (groupRow.GroupId == Permissions.AdminGroupId)
 			{
 				WipClient.ShowWarning("Admin group can't be deleted!", HelpId.NoHelpAvailiable, this);
 				return;
