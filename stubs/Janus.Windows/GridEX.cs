@@ -666,7 +666,7 @@ namespace Janus.Windows.GridEX
                 G.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
-        /// <summary>Leaving a changed row validates it; if refused, the row is made current again.</summary>
+        /// <summary>Leaving a changed row validates it; if refused, the row is made current again, with the focus (for Escape).</summary>
         private void OnRowLeave(object sender, DataGridViewCellEventArgs e)
         {
             if (m_EditRow == null || m_EditRow.R.Index != e.RowIndex)
@@ -679,7 +679,7 @@ namespace Janus.Windows.GridEX
             BeginInvoke((MethodInvoker)delegate
             {
                 if (m_EditRow == null || m_EditRow.R.Index != row || (G.CurrentCell != null && G.CurrentCell.RowIndex == row)) return;
-                if (!ValidateRow() && row < G.Rows.Count) G.CurrentCell = G[col, row];
+                if (!ValidateRow() && row < G.Rows.Count) { G.CurrentCell = G[col, row]; G.Focus(); }
             });
         }
 
