@@ -75,7 +75,7 @@ namespace Jaldeto.Facade
 			}
 			int startPar = expression.IndexOf('(');
 
-			// Only a '(' after the first character starts a function call; the text between it and
+			// Only a name followed by '(' starts a function call; the text between it and
 			// the last character is taken as the argument list, so "AVG(x, 3)" gives func "AVG"
 			// and "x, 3". The closing parenthesis is assumed to be last.
 			if (startPar > 0 && Regex.IsMatch(expression.Substring(0, startPar).Trim(), "^[a-zA-Z_][a-zA-Z0-9_]*$"))
