@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Jaldeto.Common;
 using Jaldeto.DataAccess;
 using Jaldeto.Facade;
@@ -68,6 +70,22 @@ namespace Jaldeto.Tests
             Permissions.Current.ApplyPermissions();
             TestEnv.WithDataSource(source.Object, () =>
                 Assert.False(system.LoadPlantDocument(DemoPlant).Param.FindByPrimaryKeys("cCH4gas", doc.PlantComponent.ComponentId).IsSysUncertPercentNull()));
+
+            // stored settings bytes of another type make no object of it: the document gets the default settings
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new NotSettings());
+            doc.ThePlant.Settings = stream.ToArray();
+            TestEnv.WithDataSource(source.Object, () => Assert.Empty(system.LoadPlantDocument(DemoPlant).ReportPackData.ReportPack));
+            Assert.False(NotSettings.Made);
+        }
+
+        [Serializable]
+        private class NotSettings
+        {
+            public static bool Made;
+
+            [OnDeserialized]
+            private void Deserialized(StreamingContext context) { Made = true; }
         }
 
         [Fact]

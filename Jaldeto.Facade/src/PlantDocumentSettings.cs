@@ -142,6 +142,7 @@ namespace Jaldeto.Facade
 					using (MemoryStream stream = new MemoryStream(doc.ThePlant.Settings))
 					{
 						IFormatter formatter = new BinaryFormatter();
+						formatter.Binder = new SettingsBinder();
 						Settings = (PlantDocumentSettings)formatter.Deserialize(stream);
 						stream.Close();
 					}
@@ -207,6 +208,24 @@ namespace Jaldeto.Facade
 			catch (Exception ex)
 			{
 				FWTrace.TraceException(ex, "Fehler beim aktualisieren der Anlageneinstellungen.");
+			}
+		}
+
+		/// <summary>
+		/// Lets the stored settings bind only the types that UpdateDocument writes, so that altered
+		/// bytes can't make the formatter create any other type.
+		/// </summary>
+		private sealed class SettingsBinder : SerializationBinder
+		{
+			private static readonly Type[] SettingsTypes = { typeof(PlantDocumentSettings), typeof(Jaldeto.Common.ReportPackData),
+				typeof(ChartConfigData), typeof(Version), typeof(SerializationFormat), typeof(SchemaSerializationMode) };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Array.Find(SettingsTypes, t => t.FullName == typeName);
+				if (type == null)
+					throw new SerializationException(string.Format("The type '{0}' is not allowed in the plant settings.", typeName));
+				return type;
 			}
 		}
 	}
