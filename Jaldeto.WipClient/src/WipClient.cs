@@ -457,16 +457,15 @@ namespace Jaldeto.WipClient {
 
 				// check version info
 				if (plantDbVersion != PlantData.RequiredDbVersion) {
-					// A database of another version that can be converted counts as usable;
-					// conversion runs only when the user answers Yes.
+					// A database of another version that can be converted counts as usable once it
+					// is converted; conversion runs only when the user answers Yes.
 					if (PlantDocumentSystem.CanConvertDb(plantDbVersion)) {
 						if (WipClient.ShowYesNoQuestion(string.Format(StringResources.MsgCheckDbConnConvert,
 							plantDbVersion.Version, PlantData.RequiredDbVersion.Version), HelpId.NoHelpAvailiable) == DialogResult.Yes) {
 							// Convert database
 							new PlantDocumentSystem(Perms).ConvertDb(new DataSourcePath(DataSourceType.SqlServer, connectionString));
+							return true;
 						}
-						// True is returned here whichever answer the user gives.
-						return true;
 					}
 					else {
 						WipClient.ShowWarning(string.Format( StringResources.MsgCheckDbConnInvVers,
@@ -474,7 +473,7 @@ namespace Jaldeto.WipClient {
 							HelpId.NoHelpAvailiable, owner);
 					}
 
-					// A version that cannot be converted is rejected after the warning.
+					// A version that is not converted is rejected.
 					return false;
 				}
 
