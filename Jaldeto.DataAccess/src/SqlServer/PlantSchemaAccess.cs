@@ -134,8 +134,8 @@ namespace Jaldeto.DataAccess.SqlServer {
 		}
 
 		/// <summary>
-		/// Runs the commands directly instead of calling adapter.Update. Row states are ignored, so
-		/// unchanged rows are written as well.
+		/// Runs the commands directly instead of calling adapter.Update. All current rows are
+		/// written, unchanged ones as well; deleted rows are left out.
 		/// </summary>
 		private static void InsertAllCurrentRows(PlantData data, List<SqlDataAdapter> adapters) {
 			SqlCommand cmd;
@@ -148,7 +148,7 @@ namespace Jaldeto.DataAccess.SqlServer {
 				} else {
 					cmd = adapter.InsertCommand;
 				}
-				foreach (DataRow row in data.Tables[tableName].Rows) {
+				foreach (DataRow row in data.Tables[tableName].Select(null, null, DataViewRowState.CurrentRows)) {
 					foreach (SqlParameter param in cmd.Parameters) {
 						// Parameters with no source column keep their preset value, such as the
 						// plant key bound in ApplyAdapterSettings.
