@@ -254,6 +254,20 @@ namespace Jaldeto.Tests
             }
             PlantData.RecValueDataTable stored = new PlantDocumentSystem().LoadRecordedValuesByParamKey(app.Document.Key, new DateTime(2024, 3, 20), new DateTime(2024, 3, 21), ValueBase.Average, 2, "Mwaste");
             Assert.Equal(2.5, stored.Single().NumValue);
+
+            // A user who may not save is told so when querying with edits, and the query still runs.
+            typeof(Permissions).GetField("importRecValues", Any).SetValue(app.Perms, false);
+            using (var form = new UserInputForm())
+            {
+                TestEnv.Field<Janus.Windows.EditControls.UIComboBox>(form, "cboComponent").SelectedValue = 2;
+                TestEnv.Field<DateTimePicker>(form, "dtpStartDate").Value = March5;
+                TestEnv.Call(form, "ReQuery");
+                form.HasChanges = true;   // as the grid's first edit sets it
+                TestEnv.Field<DateTimePicker>(form, "dtpStartDate").Value = March5.AddDays(1);
+                Assert.Contains("Insufficient permissions", Answering(DialogResult.OK, () => TestEnv.Call(form, "ReQuery")).Single());
+                Assert.Equal(144 + 1, TestEnv.Field<GridEX>(form, "grid").GetRows().Length);
+                Assert.False(form.HasChanges);
+            }
         }
 
         [Fact]

@@ -396,10 +396,15 @@ namespace Jaldeto.WipClient
 			try
 			{
 				// Pending edits are saved before reloading. ApplyChanges rebinds on success; on
-				// failure the grid is left as it is.
+				// failure the grid is left as it is, unless the user may not save at all: then the
+				// edits, which can't be saved, are dropped and the query runs.
 				if (HasChanges)
 				{
-					ApplyChanges();
+					if (!ApplyChanges() && !_app.Perms.ImportRecValues)
+					{
+						ReBindGrid();
+						this.HasChanges = false;
+					}
 				}
 				else
 				{
