@@ -67,7 +67,7 @@ namespace Jaldeto.DataAccess.SqlServer {
 				// The Plant row is deleted here too, which is why InsertAllCurrentRows sends the
 				// Plant table through its update command.
 				SqlHelper.ExecuteNonQuery(trans, "SpDeletePlantDocument", plantGuid);
-				// Sends every row in the table's Rows collection, whatever its row state.
+				// Sends every current row, whatever its row state; deleted rows are left out.
 				InsertAllCurrentRows(data, adapters);
 			} else {
 				// Inkrementelle Aktualisierung, es werden nur die Zeilen mit geänderten 
